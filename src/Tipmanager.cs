@@ -1,0 +1,198 @@
+using UnityEngine;
+using DG.Tweening;
+/// <summary>
+/// ÌáÊ¾À¶É«¼ýÍ·
+/// </summary>
+
+public class Tipmanager : MonoBehaviour
+{
+    /// <summary>
+    /// µ¥Àý
+    /// </summary>   
+    private static Tipmanager _instance;
+    /// <summary>
+    /// Lazily created on first access; later calls get the same object, so only one tip arrow is
+    /// tracked.
+    /// </summary>
+    public static Tipmanager instance
+    {
+        get
+        {
+            if (_instance == null)
+            {
+                _instance = new Tipmanager();
+            }
+            return _instance;
+        }
+
+    }
+
+    /// <summary>
+    /// Prefab loaded from Resources once, then reused by every Show method.
+    /// </summary>
+    private static GameObject go;
+
+    /// <summary>
+    /// The one live tip instance; every Show method reuses it if present instead of spawning a
+    /// second arrow.
+    /// </summary>
+    private static GameObject tipprefab;
+
+    private string PrefabPath = "UIPrefab/tip";
+    
+    /// <summary>
+    /// ÏÔÊ¾ÌáÊ¾Ìå£¨·¢Éú»¬¶¯²Ù×÷£©
+    /// </summary>
+    /// <param name="beginPos">¿ªÊ¼Î»ÖÃ</param>
+    /// <param name="EndPos">½áÊøÎ»ÖÃ</param>
+    public void ShowMoveTip(Vector3 beginPos, Vector3 EndPos)
+    {
+        if (go == null)
+        {
+            // Path is relative to a Resources folder; a missing prefab leaves go null and
+            // Instantiate then fails.
+            go = Resources.Load<GameObject>(PrefabPath);
+        }
+        //Ö»´æÔÚÒ»¸öÌáÊ¾Ìå
+        if (tipprefab == null)
+        {
+            tipprefab = Instantiate(go);
+
+            // Z is forced to 0 so the arrow sits on the same plane regardless of the caller's z.
+            tipprefab.transform.position = new Vector3(beginPos.x, beginPos.y, 0);
+            tipprefab.transform.localScale = Vector3.one;
+
+            // SetLoops(2) with the default Restart type plays the move twice, 3 seconds in all,
+            // then removes the arrow.
+            tipprefab.transform.DOMove(EndPos, 1.5f).SetLoops(2).OnComplete(() =>
+            {
+                Destroy(tipprefab);
+            });
+        }
+        else
+        {
+            // Kill the running tween first so its OnComplete cannot destroy the arrow partway
+            // through the new hint.
+            tipprefab.transform.DOKill();
+            tipprefab.transform.position = new Vector3(beginPos.x, beginPos.y, 0);
+            tipprefab.transform.DOMove(EndPos, 1.5f).SetLoops(2).OnComplete(() =>
+            {
+                Destroy(tipprefab);
+            });
+        }
+    }
+    /// <summary>
+    /// »æÖÆÌáÊ¾ÌåUI
+    /// </summary>
+    public void ShowClickTip(Vector3 beginPos)
+    {
+        if (go == null)
+        {
+            go = Resources.Load<GameObject>(PrefabPath);
+        }
+        if (tipprefab == null)
+        {
+            tipprefab = Instantiate(go);
+
+            tipprefab.transform.position = new Vector3(beginPos.x, beginPos.y, 0);
+            tipprefab.transform.localScale = Vector3.one;
+
+            // Yoyo with 4 loops bobs up 0.5 units and back twice, 4 seconds total, before the
+            // arrow is removed.
+            tipprefab.transform.DOMoveY(beginPos.y + 0.5f, 1f).SetLoops(4, LoopType.Yoyo).
+                OnComplete(() =>
+                {
+                    Destroy(tipprefab);
+                });
+        }
+        else
+        {
+            tipprefab.transform.DOKill();
+            tipprefab.transform.position = new Vector3(beginPos.x, beginPos.y, 0);
+            tipprefab.transform.DOMoveY(beginPos.y + 0.5f, 1f).SetLoops(4, LoopType.Yoyo).
+                OnComplete(() =>
+                {
+                    Destroy(tipprefab);
+                });
+        }
+    }
+
+    public void ShowClickTip(Vector3 beginPos,Vector3 offset)
+    {
+        if (go == null)
+        {
+            go = Resources.Load<GameObject>(PrefabPath);
+        }
+        if (tipprefab == null)
+        {
+            tipprefab = Instantiate(go);
+
+            tipprefab.transform.position = new Vector3(beginPos.x+offset.x, beginPos.y+offset.y, 0);
+            tipprefab.transform.localScale = Vector3.one;
+
+            // The bob target uses beginPos.y without the offset, so the arrow ends at beginPos.y +
+            // 0.5 whatever offset.y is.
+            tipprefab.transform.DOMoveY(beginPos.y + 0.5f, 1f).SetLoops(4, LoopType.Yoyo).
+                OnComplete(() =>
+                {
+                    Destroy(tipprefab);
+                });
+        }
+        else
+        {
+            tipprefab.transform.DOKill();
+            tipprefab.transform.position = new Vector3(beginPos.x + offset.x, beginPos.y + offset.y, 0);
+            tipprefab.transform.DOMoveY(beginPos.y + 0.5f, 1f).SetLoops(4, LoopType.Yoyo).
+                OnComplete(() =>
+                {
+                    Destroy(tipprefab);
+                });
+        }
+
+    }
+
+    /// <summary>
+    /// ÏÔÊ¾UIÌáÊ¾±êÖ¾
+    /// </summary>
+    public void ShowClickTipUI(Vector3 beginPos,Transform trans=null)
+    {
+        if (go == null)
+        {
+            go = Resources.Load<GameObject>(PrefabPath);
+        }
+        if (tipprefab == null)
+        {
+            tipprefab = Instantiate(go);
+            if (trans != null)
+            {
+                // Parenting under a UI transform lets the arrow draw inside that canvas.
+                tipprefab.transform.SetParent(trans);
+            }
+            // Z of 10 and the 78 scale below size the arrow for placement among UI elements rather
+            // than world sprites.
+            tipprefab.transform.position = new Vector3(beginPos.x, beginPos.y, 10);
+            tipprefab.transform.localScale = new Vector3(78, 78, 78);
+            tipprefab.transform.DOMoveY(beginPos.y + 0.5f, 1f).SetLoops(4, LoopType.Yoyo).
+                OnComplete(() =>
+                {
+                    Destroy(tipprefab);
+                });
+        }
+        else
+        {
+            tipprefab.transform.DOKill();
+            if (trans != null)
+            {
+                // A reused arrow is reparented to the new transform but keeps its earlier scale.
+                tipprefab.transform.SetParent(trans);
+            }
+            tipprefab.transform.position = new Vector3(beginPos.x, beginPos.y, 10);
+            tipprefab.transform.DOMoveY(beginPos.y + 0.5f, 1f).SetLoops(4, LoopType.Yoyo).
+                OnComplete(() =>
+                {
+                    Destroy(tipprefab);
+                });
+        }
+
+    }
+}
