@@ -37,6 +37,16 @@ public class UI_shop : MonoBehaviour
     public void BuyBtnClick(Button button)
     {
         AudioPlayer.Instance.PlayUIButtonSound();
+        if (IapManager.instance.SwitchState("pay_estimate"))
+        {
+            parentalGate = UIManager.instance.ShowParentalGate(GameObject.Find("Canvas").transform);
+            parentalGate.onParentAgree += OnParentAgree;
+            parentalGate.onParentNotAgree += OnParentNotAgree;
+        }
+        else
+        {
+            PluginManager.Instance.ShowHint("该计费暂不可用");
+        }
     }
     public void QuitBtnClick(Button button)
     {
@@ -45,6 +55,7 @@ public class UI_shop : MonoBehaviour
     }
     private void OnParentAgree()
     {
+        IapManager.instance.BuyFullVersion();
         parentalGate.onParentAgree -= OnParentAgree;
         parentalGate.onParentAgree -= OnParentNotAgree;
         Destroy(parentalGate.gameObject);
