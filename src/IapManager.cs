@@ -109,6 +109,8 @@ public class IapManager
             Debug.LogWarning("Unknown IAP item: " + nameOrId);
             return;
         }
+        // The store answers by message to the PluginManager object, so it must exist first.
+        PluginManager receiver = PluginManager.Instance;
         StoreSDK.Purchase(id);
     }
 
@@ -119,6 +121,7 @@ public class IapManager
 
     public void Restore()
     {
+        PluginManager receiver = PluginManager.Instance;
         StoreSDK.Restore();
     }
 
@@ -127,7 +130,7 @@ public class IapManager
     /// </summary>
     public void CheckIAP()
     {
-        StoreSDK.Restore();
+        Restore();
     }
 
     public bool SwitchState(string name)

@@ -22,8 +22,7 @@ namespace DG.Tweening
         internal int loops = 1;
         internal LoopType loopType;
         internal Ease ease = Ease.OutQuad;
-        internal bool playing = true, started, completed, killed, relative;
-        internal bool nested;
+        internal bool playing = true, started, completed, killed, relative, fresh = true;
         internal TweenCallback onComplete;
 
         internal float FullDuration { get { return loops < 0 ? float.PositiveInfinity : duration * loops; } }
@@ -48,6 +47,7 @@ namespace DG.Tweening
         {
             elapsed = 0;
             completed = false;
+            fresh = true;
         }
 
         /// <summary>Moves to time `to`; false when the tween must stop (target destroyed or killed meanwhile).</summary>
@@ -62,7 +62,8 @@ namespace DG.Tweening
             float full = FullDuration;
             bool done = to >= full;
             if (done) to = full;
-            float from = elapsed;
+            float from = fresh ? -1 : elapsed;
+            fresh = false;
             elapsed = to;
             if (duration <= 0)
             {
@@ -70,16 +71,16 @@ namespace DG.Tweening
             }
             else
             {
-                int fl = Math.Min((int)(from / duration), done ? loops - 1 : int.MaxValue);
+                int fl = Math.Min((int)(Math.Max(0, from) / duration), done ? loops - 1 : int.MaxValue);
                 int tl = done ? loops - 1 : (int)(to / duration);
                 float tLocal = to - tl * duration;
                 if (fl == tl)
                 {
-                    if (!Render(tl, tLocal, from - fl * duration)) return false;
+                    if (!Render(tl, tLocal, from < 0 ? -1 : from - fl * duration)) return false;
                 }
                 else
                 {
-                    if (!Render(fl, duration, from - fl * duration)) return false;
+                    if (!Render(fl, duration, from < 0 ? -1 : from - fl * duration)) return false;
                     for (int l = fl + 1; l <= tl; l++)
                     {
                         if (loopType == LoopType.Restart) Wrap();
@@ -160,7 +161,6 @@ namespace DG.Tweening
             if (tween != null)
             {
                 DOTween.Remove(tween);
-                tween.nested = true;
                 if (tween.loops < 0) tween.loops = 1;
                 duration = Math.Max(duration, time + tween.FullDuration);
             }
@@ -184,9 +184,9 @@ namespace DG.Tweening
                     Tween t = items[i].tween;
                     if (t == null || !t.started) continue;
                     float lt = Mathf.Clamp(pos - items[i].time, 0, t.FullDuration);
-                    if (t.TargetDead()) return false;
-                    if (lt <= 0) t.Rewind();
-                    else if (!t.Render(Math.Min((int)(lt / t.duration), t.loops - 1), lt - Math.Min((int)(lt / t.duration), t.loops - 1) * t.duration, -1)) return false;
+                    int l = t.duration > 0 ? Math.Min((int)(lt / t.duration), t.loops - 1) : 0;
+                    if (!t.Render(l, lt - l * t.duration, -1)) return false;
+                    t.elapsed = lt;
                     t.completed = false;
                 }
                 return !killed;
@@ -199,7 +199,6 @@ namespace DG.Tweening
                 }
                 else if (it.time <= pos && !it.tween.completed)
                 {
-                    it.tween.elapsed = Math.Max(0, Math.Min(it.tween.elapsed, pos - it.time));
                     if (!it.tween.Goto(pos - it.time)) return false;
                 }
                 if (killed) return false;

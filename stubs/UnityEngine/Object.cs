@@ -185,6 +185,7 @@ namespace UnityEngine
         {
             if (v == null) return null;
             if (map.TryGetValue(v, out object m)) return m;
+            if (v is Events.UnityEventBase ev) return ev.Fresh();
             if (v is Array arr && !(v is string))
             {
                 var copy = Array.CreateInstance(arr.GetType().GetElementType(), arr.Length);

@@ -72,6 +72,7 @@ namespace UnityEngine
             Vector3 wp = position, ws = lossyScale;
             Quaternion wr = rotation;
             bool wasActive = gameObject.activeInHierarchy;
+            Transform oldParent = parentT;
             parentT?.children.Remove(this);
             parentT = p;
             p?.children.Add(this);
@@ -82,14 +83,12 @@ namespace UnityEngine
                 Vector3 ps = p == null ? Vector3.one : p.lossyScale;
                 localScl = new Vector3(Div(ws.x, ps.x), Div(ws.y, ps.y), Div(ws.z, ps.z));
             }
-            OnParentChanged();
+            (this as RectTransform)?.Reparented(oldParent, worldPositionStays);
             if (wasActive != gameObject.activeInHierarchy)
             {
                 if (wasActive) gameObject.Deactivate(); else gameObject.Activate();
             }
         }
-        /// <summary>Lets a RectTransform react to a new parent.</summary>
-        internal virtual void OnParentChanged() { }
 
         public Transform Find(string path)
         {
