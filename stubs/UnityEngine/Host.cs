@@ -59,7 +59,7 @@ namespace UnityEngine
         static partial void ResetUI();
         static partial void ResetAssets();
 
-        /// <summary>Destroys every object (kept ones too), clears time, input, logs and the in-memory PlayerPrefs.</summary>
+        /// <summary>Destroys every object (kept ones too), clears time, input, logs, scene builders and the in-memory PlayerPrefs.</summary>
         public static void Reset(bool clearSavedData = true)
         {
             foreach (GameObject go in objects.ToList())
@@ -72,7 +72,7 @@ namespace UnityEngine
             Input.held = false; Input.downFrame = Input.upFrame = -1; Input.mousePos = Vector3.zero;
             platform = RuntimePlatform.LinuxPlayer; language = SystemLanguage.English;
             screenW = 1920; screenH = 1080;
-            OpenedURLs.Clear(); Log.Clear();
+            OpenedURLs.Clear(); Log.Clear(); Scenes.Clear(); BuildScenes.Clear();
             GUIUtility.systemCopyBuffer = "";
             if (clearSavedData && Directory.Exists(DataPath)) Directory.Delete(DataPath, true);
             PlayerPrefs.Forget();
@@ -183,7 +183,7 @@ namespace UnityEngine
         static void LoadNow(string name)
         {
             foreach (GameObject go in objects.ToList())
-                if (go.transformC.parentT == null && !go.keep && !go.destroyed) go.DestroyNow();
+                if (go.transformC.parentT == null && !go.keep && !go.isAsset && !go.destroyed) go.DestroyNow();
             sceneName = name;
             sceneStart = Time.time;
             Write(LogType.Log, "Scene loaded: " + name);
