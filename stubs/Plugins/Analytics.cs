@@ -32,12 +32,18 @@ public class SSCInternalAdapter
         return instance;
     }
 
-    public bool EnableTestAD() { return false; }
-    public string GetAdAppId() { return ""; }
-    public string GetAdBannerId() { return ""; }
-    public string GetAdInterstitialId() { return ""; }
-    public string GetAdRewardId() { return ""; }
-    public string GetTestAdDeviceID() { return ""; }
+    private static string Log(string call)
+    {
+        Debug.Log("SSCInternalAdapter." + call);
+        return "";
+    }
+
+    public bool EnableTestAD() { Log("EnableTestAD"); return false; }
+    public string GetAdAppId() { return Log("GetAdAppId"); }
+    public string GetAdBannerId() { return Log("GetAdBannerId"); }
+    public string GetAdInterstitialId() { return Log("GetAdInterstitialId"); }
+    public string GetAdRewardId() { return Log("GetAdRewardId"); }
+    public string GetTestAdDeviceID() { return Log("GetTestAdDeviceID"); }
 }
 
 namespace Umeng
