@@ -298,7 +298,7 @@ public class ThingContainer : MonoBehaviour
             obj.transform.GetChild(0).GetComponent<Particle2DSystem>().Play();
         }
         //找到当前位置对应的格子
-        RaycastHit2D hit = Physics2D.Raycast(Camera.main.ScreenToWorldPoint(obj.transform.position), Vector2.zero, float.PositiveInfinity,
+        RaycastHit2D hit = Physics2D.Raycast(obj.transform.position, Vector2.zero, float.PositiveInfinity,
             1 << LayerMask.NameToLayer("BoxLayer"));
         if (hit.collider != null)
         {
