@@ -13,11 +13,8 @@ namespace UnityEngine
         public static float unscaledDeltaTime { get; internal set; }
         public static float time { get; internal set; }
         public static float unscaledTime { get; internal set; }
-        public static float realtimeSinceStartup => unscaledTime;
-        public static float timeSinceLevelLoad => time - Host.sceneStart;
         public static int frameCount { get; internal set; }
         public static float timeScale = 1;
-        public static float fixedDeltaTime = 0.02f;
     }
 
     public enum LogType { Error, Assert, Warning, Log, Exception }
@@ -30,10 +27,6 @@ namespace UnityEngine
         public static void LogWarning(object message, Object context) => Host.Write(LogType.Warning, message);
         public static void LogError(object message) => Host.Write(LogType.Error, message);
         public static void LogError(object message, Object context) => Host.Write(LogType.Error, message);
-        public static void LogException(Exception e) => Host.Write(LogType.Exception, e);
-        public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
-        public static void DrawLine(Vector3 a, Vector3 b) { }
-        public static void DrawLine(Vector3 a, Vector3 b, Color c) { }
     }
 
     public enum RuntimePlatform
@@ -54,8 +47,6 @@ namespace UnityEngine
     {
         public static RuntimePlatform platform => Host.platform;
         public static SystemLanguage systemLanguage => Host.language;
-        public static bool isEditor => platform == RuntimePlatform.OSXEditor || platform == RuntimePlatform.WindowsEditor || platform == RuntimePlatform.LinuxEditor;
-        public static bool isMobilePlatform => platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer;
         public static int targetFrameRate = -1;
         public static string version = "1.0";
         public static string identifier = "com.example.game";
@@ -64,7 +55,6 @@ namespace UnityEngine
             get { Directory.CreateDirectory(Host.DataPath); return Host.DataPath; }
         }
         public static string dataPath => AppContext.BaseDirectory;
-        public static string streamingAssetsPath => Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
         public static void OpenURL(string url)
         {
             Host.OpenedURLs.Add(url);
@@ -98,14 +88,9 @@ namespace UnityEngine
         static void Set(string key, string v) { Values[key] = v; Save(); }
         public static void Save() => File.WriteAllLines(FilePath, Values.Select(p => Escape(p.Key) + "\t" + Escape(p.Value)));
         internal static void Forget() => values = null;
-        public static void DeleteAll() { Values.Clear(); Save(); }
-        public static void DeleteKey(string key) { Values.Remove(key); Save(); }
-        public static bool HasKey(string key) => Values.ContainsKey(key);
         public static void SetInt(string key, int v) => Set(key, "i" + v);
-        public static void SetFloat(string key, float v) => Set(key, "f" + v.ToString(System.Globalization.CultureInfo.InvariantCulture));
         public static void SetString(string key, string v) => Set(key, "s" + v);
         public static int GetInt(string key, int def = 0) => Values.TryGetValue(key, out string v) && v[0] == 'i' ? int.Parse(v.Substring(1)) : def;
-        public static float GetFloat(string key, float def = 0) => Values.TryGetValue(key, out string v) && v[0] == 'f' ? float.Parse(v.Substring(1), System.Globalization.CultureInfo.InvariantCulture) : def;
         public static string GetString(string key, string def = "") => Values.TryGetValue(key, out string v) && v[0] == 's' ? v.Substring(1) : def;
     }
 
@@ -113,21 +98,7 @@ namespace UnityEngine
     {
         public static int width => Host.screenW;
         public static int height => Host.screenH;
-        public static float dpi => 160;
-        public static bool fullScreen = true;
-        public static int sleepTimeout;
     }
-
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-    public struct Touch
-    {
-        public Vector2 position;
-        public Vector2 deltaPosition;
-        public TouchPhase phase;
-        public int fingerId;
-    }
-
-    public enum KeyCode { None = 0, Escape = 27, Space = 32 }
 
     /// <summary>Mouse button 0 only, set by the host; touchCount is 1 while it is pressed.</summary>
     public static class Input
@@ -141,38 +112,15 @@ namespace UnityEngine
         public static bool GetMouseButtonDown(int button) => button == 0 && downFrame == Time.frameCount;
         public static bool GetMouseButtonUp(int button) => button == 0 && upFrame == Time.frameCount;
         public static int touchCount => held || upFrame == Time.frameCount ? 1 : 0;
-        public static bool touchSupported => false;
-        public static bool multiTouchEnabled = false;
-        public static Touch GetTouch(int index) => new Touch
-        {
-            position = mousePos,
-            phase = downFrame == Time.frameCount ? TouchPhase.Began : upFrame == Time.frameCount ? TouchPhase.Ended : TouchPhase.Moved
-        };
-        public static Touch[] touches => touchCount == 0 ? new Touch[0] : new[] { GetTouch(0) };
-        public static bool GetKeyDown(KeyCode key) => false;
-        public static bool GetKey(KeyCode key) => false;
-        public static bool GetKeyUp(KeyCode key) => false;
-        public static float GetAxis(string name) => 0;
     }
-
-    public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
 
     /// <summary>An orthographic camera: Screen, Viewport and World conversions. It renders nothing.</summary>
     public class Camera : Behaviour
     {
         public float orthographicSize = 5;
-        public bool orthographic = true;
-        public float fieldOfView = 60;
-        public float depth;
-        public float nearClipPlane = 0.3f, farClipPlane = 1000;
-        public int cullingMask = -1;
-        public Color backgroundColor = Color.black;
-        public CameraClearFlags clearFlags = CameraClearFlags.SolidColor;
         public RenderTexture targetTexture;
-        public Rect rect = new Rect(0, 0, 1, 1);
 
         public static Camera main => Object.FindObjectsOfType<Camera>().FirstOrDefault(c => c.gameObject.tag == "MainCamera");
-        public static Camera[] allCameras => Object.FindObjectsOfType<Camera>();
         public int pixelWidth => targetTexture != null ? targetTexture.width : Screen.width;
         public int pixelHeight => targetTexture != null ? targetTexture.height : Screen.height;
         public float aspect => (float)pixelWidth / pixelHeight;
@@ -192,9 +140,6 @@ namespace UnityEngine
             return new Vector3((local.x / w + 0.5f) * pixelWidth, (local.y / h + 0.5f) * pixelHeight, p.z - transform.position.z);
         }
         public Vector3 ViewportToWorldPoint(Vector3 p) => ScreenToWorldPoint(new Vector3(p.x * pixelWidth, p.y * pixelHeight, p.z));
-        public Vector3 WorldToViewportPoint(Vector3 p) { Vector3 s = WorldToScreenPoint(p); return new Vector3(s.x / pixelWidth, s.y / pixelHeight, s.z); }
-        public Vector3 ScreenToViewportPoint(Vector3 p) => new Vector3(p.x / pixelWidth, p.y / pixelHeight, p.z);
-        public Vector3 ViewportToScreenPoint(Vector3 p) => new Vector3(p.x * pixelWidth, p.y * pixelHeight, p.z);
         /// <summary>The stand-in draws nothing: a render leaves the target blank.</summary>
         public void Render() { }
     }
@@ -221,7 +166,6 @@ namespace UnityEngine
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
     public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
     public abstract class CustomYieldInstruction : System.Collections.IEnumerator
     {
         public abstract bool keepWaiting { get; }
@@ -229,35 +173,14 @@ namespace UnityEngine
         public bool MoveNext() => keepWaiting;
         public void Reset() { }
     }
-    public class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-        public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting => !predicate();
-    }
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone { get; internal set; }
-        public float progress => isDone ? 1 : 0.9f;
-        public bool allowSceneActivation = true;
-        public int priority;
         public event Action<AsyncOperation> completed;
         internal void Complete() { isDone = true; completed?.Invoke(this); }
     }
 
     [AttributeUsage(AttributeTargets.Field)] public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
-    [AttributeUsage(AttributeTargets.Field)] public class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
-    [AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
-    [AttributeUsage(AttributeTargets.Field)] public class HideInInspector : Attribute { }
-    [AttributeUsage(AttributeTargets.Field)] public class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
-    [AttributeUsage(AttributeTargets.Field)] public class SpaceAttribute : Attribute { public SpaceAttribute(float h = 8) { } }
-    [AttributeUsage(AttributeTargets.Field)] public class TextAreaAttribute : Attribute { public TextAreaAttribute() { } public TextAreaAttribute(int a, int b) { } }
-    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)] public class RequireComponent : Attribute { public RequireComponent(Type t) { } }
-    [AttributeUsage(AttributeTargets.Class)] public class ExecuteInEditMode : Attribute { }
-    [AttributeUsage(AttributeTargets.Class)] public class DisallowMultipleComponent : Attribute { }
-    [AttributeUsage(AttributeTargets.Class)] public class AddComponentMenu : Attribute { public AddComponentMenu(string menu) { } }
-    [AttributeUsage(AttributeTargets.Class)] public class CreateAssetMenuAttribute : Attribute { public string fileName, menuName; public int order; }
-    [AttributeUsage(AttributeTargets.Method)] public class ContextMenu : Attribute { public ContextMenu(string name) { } }
 }
 
 namespace UnityEngine.SceneManagement
@@ -268,16 +191,12 @@ namespace UnityEngine.SceneManagement
     {
         public string name { get; internal set; }
         public int buildIndex { get; internal set; }
-        public bool isLoaded => true;
-        public bool IsValid() => name != null;
     }
 
     /// <summary>Loading a scene destroys the objects not kept by DontDestroyOnLoad, at the end of the frame.</summary>
     public static class SceneManager
     {
-        public static event Action<Scene, LoadSceneMode> sceneLoaded;
         public static Scene GetActiveScene() => new Scene { name = Host.sceneName, buildIndex = Host.BuildScenes.IndexOf(Host.sceneName) };
-        public static int sceneCountInBuildSettings => Host.BuildScenes.Count;
         public static void LoadScene(string name) => Host.RequestScene(name);
         public static void LoadScene(string name, LoadSceneMode mode) => Host.RequestScene(name);
         public static void LoadScene(int index) => Host.RequestScene(NameOf(index));
@@ -285,6 +204,5 @@ namespace UnityEngine.SceneManagement
         public static AsyncOperation LoadSceneAsync(string name, LoadSceneMode mode) => Host.RequestScene(name);
         public static AsyncOperation LoadSceneAsync(int index) => Host.RequestScene(NameOf(index));
         static string NameOf(int index) => index >= 0 && index < Host.BuildScenes.Count ? Host.BuildScenes[index] : "#" + index;
-        internal static void RaiseLoaded() => sceneLoaded?.Invoke(GetActiveScene(), LoadSceneMode.Single);
     }
 }

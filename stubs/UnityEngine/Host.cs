@@ -24,7 +24,6 @@ namespace UnityEngine
         internal static SystemLanguage language = SystemLanguage.English;
         internal static int screenW = 1920, screenH = 1080;
         internal static string sceneName = "";
-        internal static float sceneStart;
 
         /// <summary>Where persistentDataPath points; PlayerPrefs live there too.</summary>
         public static string DataPath = Path.Combine(Path.GetTempPath(), "unity-standin-data");
@@ -68,7 +67,7 @@ namespace UnityEngine
             destroyQueue.Clear(); coroutines.Clear(); invokes.Clear();
             pendingScene = null; pendingOp = null;
             Time.time = Time.unscaledTime = Time.deltaTime = 0; Time.frameCount = 0; Time.timeScale = 1;
-            sceneStart = 0; sceneName = "";
+            sceneName = "";
             Input.held = false; Input.downFrame = Input.upFrame = -1; Input.mousePos = Vector3.zero;
             platform = RuntimePlatform.LinuxPlayer; language = SystemLanguage.English;
             screenW = 1920; screenH = 1080;
@@ -185,11 +184,9 @@ namespace UnityEngine
             foreach (GameObject go in objects.ToList())
                 if (go.transformC.parentT == null && !go.keep && !go.isAsset && !go.destroyed) go.DestroyNow();
             sceneName = name;
-            sceneStart = Time.time;
             Write(LogType.Log, "Scene loaded: " + name);
             if (Scenes.TryGetValue(name, out Action build)) build();
             SceneLoaded?.Invoke(name);
-            SceneManager.RaiseLoaded();
         }
 
         internal static void ScheduleDestroy(Object obj, float t) => destroyQueue.Add((obj, Time.time + t));

@@ -40,11 +40,6 @@ namespace UnityEngine
             if (IsNull(obj)) return;
             Host.ScheduleDestroy(obj, t);
         }
-        public static void DestroyImmediate(Object obj)
-        {
-            if (IsNull(obj)) return;
-            obj.DestroyNow();
-        }
         internal virtual void DestroyNow() { destroyed = true; }
 
         public static void DontDestroyOnLoad(Object target)
