@@ -185,23 +185,18 @@ namespace UnityEngine
 
 namespace UnityEngine.SceneManagement
 {
-    public enum LoadSceneMode { Single, Additive }
-
     public struct Scene
     {
         public string name { get; internal set; }
-        public int buildIndex { get; internal set; }
     }
 
     /// <summary>Loading a scene destroys the objects not kept by DontDestroyOnLoad, at the end of the frame.</summary>
     public static class SceneManager
     {
-        public static Scene GetActiveScene() => new Scene { name = Host.sceneName, buildIndex = Host.BuildScenes.IndexOf(Host.sceneName) };
+        public static Scene GetActiveScene() => new Scene { name = Host.sceneName };
         public static void LoadScene(string name) => Host.RequestScene(name);
-        public static void LoadScene(string name, LoadSceneMode mode) => Host.RequestScene(name);
         public static void LoadScene(int index) => Host.RequestScene(NameOf(index));
         public static AsyncOperation LoadSceneAsync(string name) => Host.RequestScene(name);
-        public static AsyncOperation LoadSceneAsync(string name, LoadSceneMode mode) => Host.RequestScene(name);
         public static AsyncOperation LoadSceneAsync(int index) => Host.RequestScene(NameOf(index));
         static string NameOf(int index) => index >= 0 && index < Host.BuildScenes.Count ? Host.BuildScenes[index] : "#" + index;
     }

@@ -47,7 +47,6 @@ namespace UnityEngine.EventSystems
         public int clickCount { get; set; }
         /// <summary>Null: every canvas is Screen Space Overlay.</summary>
         public Camera pressEventCamera => null;
-        public Camera enterEventCamera => null;
     }
 
     /// <summary>

@@ -8,15 +8,12 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-    public enum HideFlags { None = 0, HideInHierarchy = 1, DontSave = 52, HideAndDontSave = 61 }
-
     public class Object
     {
         static int nextId;
         readonly int id = ++nextId;
         internal bool destroyed;
         string objName = "";
-        public HideFlags hideFlags;
 
         public virtual string name { get => objName; set => objName = value; }
         public int GetInstanceID() => id;
@@ -58,7 +55,6 @@ namespace UnityEngine
         public static Object Instantiate(Object original, Transform parent) => Clone(original, parent, false, null);
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Clone(original, null, false, (position, rotation));
 
-        public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
         public static T[] FindObjectsOfType<T>() where T : Object => FindObjectsOfType(typeof(T)).Cast<T>().ToArray();
         public static Object[] FindObjectsOfType(Type type)
         {

@@ -40,13 +40,6 @@ namespace UnityEngine
             if (string.IsNullOrEmpty(layerName)) return -1;
             return Array.IndexOf(Names(), layerName);
         }
-        public static string LayerToName(int layer) => layer >= 0 && layer < Names().Length ? Names()[layer] : "";
-        public static int GetMask(params string[] layerNames)
-        {
-            int m = 0;
-            foreach (string n in layerNames) { int l = NameToLayer(n); if (l >= 0) m |= 1 << l; }
-            return m;
-        }
     }
 
     public struct RaycastHit2D
@@ -223,7 +216,6 @@ namespace UnityEngine
             }
         }
 
-        public bool OverlapPoint(Vector2 point) => Physics2D.Inside(bounds, point);
 
         // The automatic shape: the sprite's bounds, a UI object's rect, or a unit box.
         internal virtual void LocalBox(out Vector2 center, out Vector2 size)
@@ -267,7 +259,6 @@ namespace UnityEngine
     /// <summary>Keeps what is set; the stand-in does not simulate bodies.</summary>
     public class Rigidbody2D : Component
     {
-        public Vector2 velocity;
         public bool simulated = true;
         public RigidbodyType2D bodyType = RigidbodyType2D.Dynamic;
         public bool isKinematic { get => bodyType == RigidbodyType2D.Kinematic; set => bodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; }
@@ -284,7 +275,6 @@ namespace UnityEngine
 
     public class WheelJoint2D : Behaviour
     {
-        public bool useMotor;
         public JointMotor2D motor { get; set; }
     }
 }
