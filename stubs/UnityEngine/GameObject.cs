@@ -107,7 +107,10 @@ namespace UnityEngine
         {
             if (destroyed) return;
             foreach (Transform child in transformC.children.ToList()) child.gameObject.DestroyNow();
-            foreach (Component c in components.ToList()) if (!(c is Transform)) c.DestroyNow();
+            // As in Unity, every component still answers GetComponent in OnDestroy; all are removed afterwards.
+            List<Component> own = components.Where(c => !(c is Transform) && !c.destroyed).ToList();
+            foreach (Component c in own) c.SendDestroyMessages();
+            foreach (Component c in own) { c.destroyed = true; components.Remove(c); }
             destroyed = transformC.destroyed = true;
             Host.StopCoroutines(this);
             if (transformC.parentT != null) transformC.parentT.children.Remove(transformC);
@@ -198,12 +201,17 @@ namespace UnityEngine
 
         internal virtual void Wake() { }
         internal virtual void Sleep() { }
+        internal void SendDestroyMessages()
+        {
+            Sleep();
+            if (this is MonoBehaviour mb && mb.awoken) Host.Call(this, "OnDestroy", null, false);
+        }
+
         internal override void DestroyNow()
         {
             if (destroyed) return;
             if (this is Transform && !go.destroyed) { go.DestroyNow(); return; }
-            Sleep();
-            if (this is MonoBehaviour mb && mb.awoken) Host.Call(this, "OnDestroy", null, false);
+            SendDestroyMessages();
             destroyed = true;
             go.components.Remove(this);
         }

@@ -376,7 +376,14 @@ public class StationTests : GameTest
     [Fact]
     public void J11_Dinosaurs()
     {
-        Host.Scenes["Start"] = Station;
+        Host.Scenes["Start"] = () =>
+        {
+            Station();
+            var food = new GameObject("eatTemp");                // drag before food, as a prefab may hold them
+            food.AddComponent<SpriteDrag>();
+            food.AddComponent<Food>();
+            new GameObject("eatTemp").AddComponent<Food>().gameObject.AddComponent<SpriteDrag>();
+        };
         Host.StartScene("Start");
         var cloth = Cloth(-2, 3);
         Host.Frame();
