@@ -1,4 +1,7 @@
-// Stand-in for the AdAdapter ad SDK: no ads here; every call logs a line and answers plainly (no ad, false, empty icon paths, 0 amounts).
+// Stand-in for the AdAdapter ad SDK: no ads here; every call logs a line and answers plainly (no ad, false, 0 amounts).
+// The cross-promotion icon paths come from IconFolder, a folder of icon files that a host names (empty paths when unset).
+using System;
+using System.IO;
 using UnityEngine;
 
 public class AdAdapter
@@ -13,6 +16,23 @@ public class AdAdapter
     {
         if (instance == null) instance = new AdAdapter();
         return instance;
+    }
+
+    /// <summary>The folder of icon files that the SDK would keep on disk; null: no icons.</summary>
+    public static string IconFolder;
+
+    private static string[] IconFiles()
+    {
+        if (IconFolder == null || !Directory.Exists(IconFolder)) return new string[0];
+        string[] files = Directory.GetFiles(IconFolder);
+        Array.Sort(files, StringComparer.Ordinal);
+        return files;
+    }
+
+    private static string IconFile(int n)
+    {
+        string[] files = IconFiles();
+        return n >= 0 && n < files.Length ? files[n] : "";
     }
 
     private static void Log(string call)
@@ -42,9 +62,9 @@ public class AdAdapter
     // Cross-promotion icons (LorroFenUtil)
     public void ShowGameAD(int clickNum) { Log("ShowGameAD(" + clickNum + ")"); }
     public void ShowGalleryAD(int clickNum) { Log("ShowGalleryAD(" + clickNum + ")"); }
-    public string GetMainADIconPath(int iconNum) { Log("GetMainADIconPath(" + iconNum + ")"); return ""; }
-    public string GetGalleryIconPaths(int iconNum) { Log("GetGalleryIconPaths(" + iconNum + ")"); return ""; }
-    public string GetAllIconPath() { Log("GetAllIconPath"); return ""; }
+    public string GetMainADIconPath(int iconNum) { Log("GetMainADIconPath(" + iconNum + ")"); return IconFile(iconNum); }
+    public string GetGalleryIconPaths(int iconNum) { Log("GetGalleryIconPaths(" + iconNum + ")"); return IconFile(iconNum); }
+    public string GetAllIconPath() { Log("GetAllIconPath"); return string.Join(",", IconFiles()); }
     public void MainIconADClick(int iconNum) { Log("MainIconADClick(" + iconNum + ")"); }
     public void GalleryIconADClick(int iconNum) { Log("GalleryIconADClick(" + iconNum + ")"); }
     public string GetChannelName() { Log("GetChannelName"); return ""; }

@@ -23,6 +23,7 @@ public class PromotionTests : GameTest, IDisposable
     void IDisposable.Dispose()
     {
         MoreGamesServer.Stop();
+        AdAdapter.IconFolder = null;
         Dispose();
         Host.DataPath = dataPath;
         Directory.Delete(folder, true);
@@ -77,6 +78,38 @@ public class PromotionTests : GameTest, IDisposable
     public void J34_PromotionIcons()
     {
         Scene();
+        Write("icons/a.png", Png(12, 12));
+        Write("icons/b.png", Png(14, 14));
+        AdAdapter.IconFolder = Path.Combine(folder, "icons");
+        StoreSDK.SetSwitch("gamecenter", true);
+        Transform gallery = Ui<RectTransform>(Canvas, "gallery").transform;
+        var icons = new GalleryIconC[3];
+        for (int i = 0; i < 3; i++) (icons[i] = Icon<GalleryIconC>(gallery, "icon" + i)).ButtonNum = i;
+        MianIconC main = Icon<MianIconC>(Ui<RectTransform>(Canvas, "main").transform, "icon");
+        GameObject tip = Ui<Text>(Canvas, "txt_tip").gameObject;
+        tip.AddComponent<ShowText>();
+        Host.Frame();
+        Texture2D shown = icons[1].GetComponent<Image>().sprite.texture;
+        Assert.Equal(12, icons[0].GetComponent<Image>().sprite.texture.width);
+        Assert.Equal((14, Color.white), (shown.width, shown.GetPixel(5, 5)));
+        Assert.Equal(12, main.GetComponent<Image>().sprite.texture.width);
+        Assert.False(icons[2].gameObject.activeSelf);     // no third file: that slot hides
+        Assert.True(gallery.gameObject.activeSelf && main.transform.parent.gameObject.activeSelf);
+        Assert.Contains("AdAdapter.ShowGalleryAD(1): no ads here", Host.Log);
+        Assert.Contains("AdAdapter.ShowGameAD(0): no ads here", Host.Log);
+        Assert.DoesNotContain("AdAdapter.ShowGalleryAD(2): no ads here", Host.Log);
+        Assert.True(tip.activeSelf, "only the huaweiapp channel hides the text");
+
+        Assert.True(Host.ClickButton(icons[1].GetComponent<Button>()));
+        Assert.True(Host.ClickButton(main.GetComponent<Button>()));
+        Assert.Contains("AdAdapter.GalleryIconADClick(1): no ads here", Host.Log);
+        Assert.Contains("AdAdapter.MainIconADClick(0): no ads here", Host.Log);
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void IconPaths_RotateOverTheFilesThatLoad()
+    {
         string a = Write("a.png", Png(12, 12)), b = Write("b.png", Png(14, 14)), missing = Path.Combine(folder, "none.png");
         LorroFenIconData data = LorroFenIconData.Instance;
         data.SetIconPath(new List<string> { missing, a, b });
@@ -90,32 +123,6 @@ public class PromotionTests : GameTest, IDisposable
         var loader = new GameObject("LorroFen").AddComponent<LorroFenData>();
         Assert.Equal(14, loader.LoadPhotoFromLocal(b).rect.width);
         Assert.Null(loader.LoadPhotoFromLocal(missing));
-
-        // The scene's icons: the SDK stand-in names no icon file, so each one hides.
-        StoreSDK.SetSwitch("gamecenter", true);
-        Transform gallery = Ui<RectTransform>(Canvas, "gallery").transform;
-        GalleryIconC[] icons = { Icon<GalleryIconC>(gallery, "icon0"), Icon<GalleryIconC>(gallery, "icon1") };
-        icons[1].ButtonNum = 1;
-        MianIconC main = Icon<MianIconC>(Ui<RectTransform>(Canvas, "main").transform, "icon");
-        GameObject tip = Ui<Text>(Canvas, "txt_tip").gameObject;
-        tip.AddComponent<ShowText>();
-        Host.Frame();
-        Assert.True(gallery.gameObject.activeSelf);
-        Assert.False(icons[0].gameObject.activeSelf);
-        Assert.False(icons[1].gameObject.activeSelf);
-        Assert.False(main.transform.parent.gameObject.activeSelf);
-        Assert.Contains("AdAdapter.GetGalleryIconPaths(1): no ads here", Host.Log);
-        Assert.DoesNotContain(Host.Log, l => l.Contains("ShowGalleryAD") || l.Contains("ShowGameAD"));
-        Assert.True(tip.activeSelf, "only the huaweiapp channel hides the text");
-
-        // Shown again, each icon reports its own slot when clicked.
-        icons[1].gameObject.SetActive(true);
-        main.transform.parent.gameObject.SetActive(true);
-        Assert.True(Host.ClickButton(icons[1].GetComponent<Button>()));
-        Assert.True(Host.ClickButton(main.GetComponent<Button>()));
-        Assert.Contains("AdAdapter.GalleryIconADClick(1): no ads here", Host.Log);
-        Assert.Contains("AdAdapter.MainIconADClick(0): no ads here", Host.Log);
-        Assert.Empty(Host.Exceptions);
     }
 
     [Fact]
