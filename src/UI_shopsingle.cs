@@ -45,7 +45,8 @@ public class UI_shopsingle : MonoBehaviour
     public void SetIapID(string iapID)
     {
         this.cIAPID = iapID;
-        // While currentStr is empty only the id is stored and none of the visuals are filled in.
+        currentStr = iapID;
+        // An empty id leaves the page's visuals as the prefab holds them.
         if (currentStr ==string.Empty)
         {
             return;
@@ -63,10 +64,9 @@ public class UI_shopsingle : MonoBehaviour
     public void BuyBtnClick(Button button)
     {
         AudioPlayer.Instance.PlayUIButtonSound();
-
-        // Buying goes straight to the store here, without passing the parental gate.
-        IapManager.instance.BuyItem(cIAPID);
-
+        parentalGate = UIManager.instance.ShowParentalGate(GameObject.Find("Canvas").transform);
+        parentalGate.onParentAgree += OnParentAgree;
+        parentalGate.onParentNotAgree += OnParentNotAgree;
     }
     public void QuitBtnClick(Button button)
     {

@@ -6,12 +6,12 @@ using Xunit;
 
 public class ShopTests : GameTest
 {
-    /// <summary>A page prefab with component T and the children its script looks up ("single" is an Image, the rest Texts).</summary>
-    static void Page<T>(string path, params string[] children) where T : Component
+    /// <summary>A page prefab with component T and the children its script looks up ("single" and "main" are Images, the rest Texts).</summary>
+    internal static void Page<T>(string path, params string[] children) where T : Component
     {
         var go = new GameObject(path, typeof(RectTransform));
         foreach (string c in children)
-            if (c == "single") Ui<Image>(go.transform, c); else Ui<Text>(go.transform, c);
+            if (c == "single" || c == "main") Ui<Image>(go.transform, c); else Ui<Text>(go.transform, c);
         go.AddComponent<T>();
         Host.Register(path, go);
     }
@@ -22,7 +22,7 @@ public class ShopTests : GameTest
         Page<RewardAD>("Lorrofen/UI_shop2");
         Page<UI_shop3>("Lorrofen/UI_shop3", "main/txt_info", "single");
         Page<UI_ADtip>("Lorrofen/UI_ADtip");
-        Page<UI_shopsingle>("UIPrefab/UI_shop2");
+        Page<UI_shopsingle>("UIPrefab/UI_shop2", "main", "txt_title", "btn_ad/txt_ad", "btn_buy/txt_price");
         Page<UI_shop>("UIPrefab/UI_shop1", "txt_ad", "txt_title", "btn_restore/txt_restore");
         var gate = new GameObject("ParentalGate", typeof(RectTransform));
         foreach (string b in new[] { "btn_answer0", "btn_answer1", "btn_answer2", "btn_close" })
@@ -121,7 +121,14 @@ public class ShopTests : GameTest
 
         rooms.ShowShop("7");
         Host.Frame();
-        Open<UI_shopsingle>().BuyBtnClick(null);
+        Transform page = Open<UI_shopsingle>().transform;
+        Assert.Equal("Dorm", page.Find("txt_title").GetComponent<Text>().text);
+        Assert.Equal("¥6", page.Find("btn_buy/txt_price").GetComponent<Text>().text);
+        page.GetComponent<UI_shopsingle>().BuyBtnClick(null);
+        Answer(false);
+        Assert.DoesNotContain("StoreSDK: purchase of 7 not completed", Host.Log);
+        page.GetComponent<UI_shopsingle>().BuyBtnClick(null);
+        Answer(true);
         Assert.Contains("StoreSDK: purchase of 7 not completed", Host.Log);
         Assert.True(rooms.locks[1] != null);
         StoreSDK.CompletePurchase("7");
@@ -179,7 +186,6 @@ public class ShopTests : GameTest
         var (_, _, rooms) = Station(scene);
         rooms.ShowShop(room);
         Host.Frame();
-        Open<UI_shopsingle>().BuyBtnClick(null);
         StoreSDK.CompletePurchase(room);
         Host.Frame();
         for (int i = 0; i < 3; i++) Assert.Equal(i == unlocked, rooms.locks[i] == null);

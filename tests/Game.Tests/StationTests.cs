@@ -131,9 +131,7 @@ public class StationTests : GameTest
     [Fact]
     public void J7_StationMap()
     {
-        var shop = new GameObject("UI_shop2", typeof(RectTransform));
-        shop.AddComponent<UI_shopsingle>();
-        Host.Register("UIPrefab/UI_shop2", shop);
+        ShopTests.Page<UI_shopsingle>("UIPrefab/UI_shop2", "main", "txt_title", "btn_ad/txt_ad", "btn_buy/txt_price");
         Host.Scenes["Start"] = Station;
         Host.StartScene("Start");
         var lamp = Lamp().GetComponent<SpriteRenderer>();
