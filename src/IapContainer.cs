@@ -10,7 +10,11 @@ public class IapContainer : MonoBehaviour {
     private GameObject shop;
     // Use this for initialization
     void Start () {
-		
+        // Rooms bought before this visit (or through the full version) open at once.
+        foreach (GameData.allIap room in new[] { GameData.allIap.IAPID_Study, GameData.allIap.IAPID_Dorm, GameData.allIap.IAPID_Bath })
+        {
+            if (IapManager.instance.isBuyItem(room.ToString())) Unlock(room.ToString());
+        }
 	}
 	
 	// Update is called once per frame

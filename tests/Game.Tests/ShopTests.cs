@@ -134,7 +134,8 @@ public class ShopTests : GameTest
         StoreSDK.CompletePurchase("7");
         Host.Frame();
         Assert.True(rooms.locks[1] == null);
-        Assert.True(rooms.locks[0] != null && rooms.locks[2] != null);
+        (boat, heli, rooms) = Station();                   // the next visit: only the bought room is open
+        Assert.True(rooms.locks[1] == null && rooms.locks[0] != null && rooms.locks[2] != null);
 
         UIManager.instance.ShowShopPage(Canvas);
         Open<UI_shop>().BuyBtnClick(null);
@@ -143,6 +144,8 @@ public class ShopTests : GameTest
         StoreSDK.CompletePurchase("1");
         AllLockCon.instance.ReFreshLock();
         Assert.False(heli.gameObject.activeSelf);
+        rooms = Station().rooms;                           // the full version opens every room
+        Assert.True(Array.TrueForAll(rooms.locks, l => l == null));
         Assert.Empty(Host.Exceptions);
     }
 
