@@ -13,7 +13,10 @@ public class IapContainer : MonoBehaviour {
         // Rooms bought before this visit (or through the full version) open at once.
         foreach (GameData.allIap room in new[] { GameData.allIap.IAPID_Study, GameData.allIap.IAPID_Dorm, GameData.allIap.IAPID_Bath })
         {
-            if (IapManager.instance.isBuyItem(room.ToString())) Unlock(room.ToString());
+            if (IapManager.instance.isBuyItem(room.ToString()))
+            {
+                Unlock(room.ToString());
+            }
         }
 	}
 	

@@ -91,7 +91,8 @@ public class PromotionTests : GameTest, IDisposable
         Host.Frame();
         Texture2D shown = icons[1].GetComponent<Image>().sprite.texture;
         Assert.Equal(12, icons[0].GetComponent<Image>().sprite.texture.width);
-        Assert.Equal((14, Color.white), (shown.width, shown.GetPixel(5, 5)));
+        Assert.Equal(14, shown.width);
+        Assert.Equal(Color.white, shown.GetPixel(5, 5));
         Assert.Equal(12, main.GetComponent<Image>().sprite.texture.width);
         Assert.False(icons[2].gameObject.activeSelf);     // no third file: that slot hides
         Assert.True(gallery.gameObject.activeSelf && main.transform.parent.gameObject.activeSelf);

@@ -7,7 +7,7 @@ using Xunit;
 public class ShopTests : GameTest
 {
     /// <summary>A page prefab with component T and the children its script looks up ("single" and "main" are Images, the rest Texts).</summary>
-    internal static void Page<T>(string path, params string[] children) where T : Component
+    static void Page<T>(string path, params string[] children) where T : Component
     {
         var go = new GameObject(path, typeof(RectTransform));
         foreach (string c in children)
@@ -16,7 +16,7 @@ public class ShopTests : GameTest
         Host.Register(path, go);
     }
 
-    static void Pages()
+    internal static void Pages()
     {
         Page<UI_normalshop>("Lorrofen/UI_shop1", "main/txt_info");
         Page<RewardAD>("Lorrofen/UI_shop2");

@@ -131,7 +131,7 @@ public class StationTests : GameTest
     [Fact]
     public void J7_StationMap()
     {
-        ShopTests.Page<UI_shopsingle>("UIPrefab/UI_shop2", "main", "txt_title", "btn_ad/txt_ad", "btn_buy/txt_price");
+        ShopTests.Pages();
         Host.Scenes["Start"] = Station;
         Host.StartScene("Start");
         var lamp = Lamp().GetComponent<SpriteRenderer>();
