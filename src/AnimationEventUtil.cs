@@ -40,19 +40,20 @@ public class AnimationEventUtil : MonoBehaviour{
 		{
 			Animator animator = animationItem.animator;//显式
 			if(null== animator || null==animator.runtimeAnimatorController){
-					// An armature with no animator or controller ends the whole pass, so armatures
-					// after it get no events.
-					return;
+					// An armature with no animator or controller is skipped; the armatures after it
+					// still get their events.
+					continue;
 			}
 			//得到当前animator绑定的控制器
 			RuntimeAnimatorController rac = animator.runtimeAnimatorController;
 			//通过控制器获取当前控制器基本参数，
 			AnimationClip[] acs = rac.animationClips;
 			if(null == acs || acs.Length ==0){
-					return;
+					continue;
 			}
 			foreach(AnimationClip clip in rac.animationClips){
-					if( null != clip){
+					// A clip that another user of the controller reached first already has its end event.
+					if( null != clip && !System.Array.Exists(clip.events, e => e.functionName == "OnAnimationEnd")){
 							AnimationEvent changeXEvent = new AnimationEvent();
 							// Fires at clip length plus animationLenthDelta; a 1.2 s clip with
 							// delta 0.1 fires at 1.3 s.
@@ -61,7 +62,6 @@ public class AnimationEventUtil : MonoBehaviour{
 							// so handlers can tell clips apart.
 							changeXEvent.functionName = "OnAnimationEnd";
 							changeXEvent.stringParameter = clip.name;
-							// Running this again adds another event to the same clip.
 							clip.AddEvent(changeXEvent);
 					} 
 			} 

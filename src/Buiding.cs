@@ -38,6 +38,12 @@ public class Buiding : MonoBehaviour {
 				 
 			}
 		}
+		// With no child or no fire one of the two tasks could never end, so the first window takes
+		// a child and the first free window a fire when the rolls gave none.
+		if (children.Count == 0) {
+			ws[0].GenChildren(childrens[0]);
+			children.Add(childrens[0]);
+		}
 		// A second pass sets fire to about one in four windows not already in use.
 		foreach (Window w in ws) {
 			int rnd = random.Next(0, 4);
@@ -46,6 +52,10 @@ public class Buiding : MonoBehaviour {
                 fires.Add(top);
             } 
         }
+		Window free = Array.Find(ws, x => !x.IsUse);
+		if (fires.Count == 0 && free != null) {
+			fires.Add(free.OnFire());
+		}
 	}
 	 
 	internal void SaveOne(Transform btransform)

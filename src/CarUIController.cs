@@ -27,8 +27,9 @@ public class CarUIController : MonoBehaviour
             Material mat = btn.GetComponent<Image>().material;
             if (mat)
             {
-                // Marks every tool as untried; a wrong pick sets Invert to 0 so the banner never
-                // enables it again.
+                // Marks every tool as untried on a copy of its own; a wrong pick sets Invert to 0 so
+                // the banner never enables it again.
+                mat = btn.GetComponent<Image>().material = new Material(mat);
                 mat.SetInt("Invert", 1);
             }
 
@@ -80,6 +81,8 @@ public class CarUIController : MonoBehaviour
             wrong.sprite = Resources.Load<Sprite>("RunCar/things/" + btn.name);
             wrong.gameObject.SetActive(true);
             var seq = (DOTween.Sequence());
+            // The renderer is the sequence's target, so the Kill above finds a shake still running.
+            seq.SetTarget(wrong);
             seq.Append(wrong.transform.DOShakePosition(1, 1, 10, 90, false, true));
             seq.AppendInterval(0.5f);
             seq.AppendCallback(() => { wrong.gameObject.SetActive(false); });

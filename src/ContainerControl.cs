@@ -53,9 +53,9 @@ public class ContainerControl : MonoBehaviour
 
         canvasSizeWidth  = canvas.GetComponent<RectTransform>().rect.width;
 		leftPosX =  - Native2dScreenUtil.GetScreenWidth() * 0.5f;
-		// rightPosX is the far clamp; it lies left of leftPosX by the scaled canvas width minus
-		// 129, times the local x scale. Example: width 1136, scale 1, localScale 1 gives leftPosX
-		// - 1007.
+		// rightPosX is the far clamp; it lies left of leftPosX by 129 units, the map's width, less
+		// the scaled canvas (screen) width, times the local x scale. Example: a sprite container
+		// with a 1136-wide canvas and localScale 1 gives leftPosX - 117.64.
 		rightPosX = leftPosX - (129 - canvasSizeWidth * scaleWithCanvas) * transform.localScale.x;
 		transform.SetLocalPosX(leftPosX);
 

@@ -161,7 +161,6 @@ public class Dinosaur : MonoBehaviour
 
         // Each outfit swap turns off the normal slot sprite and turns on its firefighter twin;
         // ChangeToNormal must set every pair the opposite way.
-        AudioPlayer.Instance.PlaySound("clothes");
         isFireCloth = true;
         transform.Find("slots/firehat1/longgegezhengmian_maozi").gameObject.SetActive(
             false);

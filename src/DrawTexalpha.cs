@@ -84,11 +84,13 @@ public class DrawTexalpha : MonoBehaviour {
                     //如果两点的距离大于5的话，用插值在中间补上空位，是画笔更加平滑
                     if ((Vector2.Distance(firstPos, pixeluvCoord) > 5f) && firstPos != Vector2.zero)
                     {
-                        for (int i = 0; i < (Vector2.Distance(firstPos, pixeluvCoord) / 3); i++)
+                        Vector2 startPos = firstPos;
+                        float distance = Vector2.Distance(startPos, pixeluvCoord);
+                        for (int i = 1; i < distance / 3 + 1; i++)
                         {
-                            // firstPos moves on each step, so the remaining distance shrinks as
-                            // the loop runs.
-                            firstPos =  Vector2.Lerp(firstPos, pixeluvCoord, i / Vector2.Distance(firstPos, pixeluvCoord) / 3f);
+                            // Steps of 3 pixels from the last point; the last one ends on the new
+                            // point.
+                            firstPos =  Vector2.Lerp(startPos, pixeluvCoord, i * 3f / distance);
                             Draw(firstPos, drawcanvas);
                         }
                         drawcanvas.Apply();
@@ -121,9 +123,9 @@ public class DrawTexalpha : MonoBehaviour {
     {
         for (int i = 0; i < points.Count; i++)
         {
-            // Only rows are bounds-checked; columns outside the texture are passed to GetPixel and
-            // SetPixel unchecked.
-            if ((int)(brushPos.y + points[i].y - brushsize) <= pic.height && (int)(brushPos.y + points[i].y - brushsize) >= 0)
+            // Only points inside the texture are stamped, so none wraps round to the opposite edge.
+            if ((int)(brushPos.y + points[i].y - brushsize) < pic.height && (int)(brushPos.y + points[i].y - brushsize) >= 0
+                && (int)(brushPos.x + points[i].x - brushsize) < pic.width && (int)(brushPos.x + points[i].x - brushsize) >= 0)
             {
 
                 color= temptex.GetPixel((int)(brushPos.x + points[i].x - brushsize), (int)(brushPos.y + points[i].y - brushsize));

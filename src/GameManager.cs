@@ -28,7 +28,12 @@ public class GameManager : MonoBehaviour
 
     void Awake()
     {
-        // Each new instance replaces the static reference; older copies are not destroyed.
+        // A scene that holds the manager again keeps the first one; the copy goes with its children.
+        if (instance != null && instance != this)
+        {
+            Destroy(gameObject);
+            return;
+        }
         instance = this;
         DontDestroyOnLoad(this);
     }

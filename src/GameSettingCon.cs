@@ -19,6 +19,10 @@ public class GameSettingCon : MonoBehaviour
 
     void Awake()
     {
+        // The settings child of a second GameManager copy is destroyed with it, so it leaves the
+        // first one's settings in place.
+        GameManager manager = GetComponentInParent<GameManager>();
+        if (instance != null && manager != null && manager != GameManager.instance) return;
         instance = this;
         Hook("btn_close", CloseBtnClick);
         Hook("normal/tog_music", MusicToggleChange);

@@ -25,6 +25,7 @@ public class GameUIController : MonoBehaviour
             Material mat = btn.GetComponent<Image>().material;
             if (mat)
             {
+                mat = btn.GetComponent<Image>().material = new Material(mat);
                 mat.SetInt("Invert", 1);
             }
 

@@ -29,9 +29,9 @@ public class House : MonoBehaviour
         var childrens = transform.GetComponentsInChildren<HouseFire>();
         for (int i = 0; i < childrens.Length; i++)
         {
-            // Next(0, 3) == 2 turns a fire off with chance one in three; the kept fires get a
-            // trigger collider so taps can hit them.
-            if (random.Next(0, 3) == 2)
+            // Next(0, 3) == 2 turns a fire off with chance one in three, but the last fire stays
+            // when all the others are off; the kept fires get a trigger collider so taps can hit them.
+            if (random.Next(0, 3) == 2 && (fires.Count > 0 || i < childrens.Length - 1))
             {
                 childrens[i].gameObject.SetActive(false);
             }

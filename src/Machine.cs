@@ -59,6 +59,12 @@ public class Machine : MonoBehaviour {
         machine.CrossFade("stop", 0.01f);
         AudioPlayer.Instance.StopMusicByPath("run");
         button.sprite = Resources.Load<Sprite>("FireStation/weightroom/weight_treadmill");
+        // A runner still on the belt gets off as on a drag away.
+        if (curDino != null)
+        {
+            curDino.GetComponent<Dinosaur>().IsOnMachine = false;
+            curDino.GetComponent<Bones2D.Armature>().sortingOrder = oldLayer;
+        }
         curDino = null;
     }
 

@@ -60,7 +60,8 @@ public class Phone : MonoBehaviour
             if (deltaTime >= randTime)
             {
                 PhoneRing();
-                randTime = 1f;
+                // The next ring comes 6 to 10 seconds later, after this one is put down.
+                randTime = random.Next(6, 11);
                 deltaTime = 0f;
             }
         }

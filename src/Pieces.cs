@@ -31,6 +31,7 @@ public class Pieces : MonoBehaviour
         float time = random.Next(50, 100) * 0.1f;
         
         var seq = (DOTween.Sequence());
+        seq.SetTarget(this);
         seq.Append(transform.DOLocalMove(new Vector3(x,y,0),time));
         seq.AppendCallback(() =>
         {
@@ -46,7 +47,8 @@ public class Pieces : MonoBehaviour
 
     private void OnDestroy()
     {
-        // Kills tweens with this object as target so the loop stops when it is destroyed.
+        // Kills the move sequence, whose target is this object, so the loop stops when it is
+        // destroyed.
         DOTween.Kill(this);
     }
 }

@@ -131,6 +131,9 @@ public class ThingContainer : MonoBehaviour
                             // item into the normal outfit, and the reverse.
                             if (obj.name.Contains("fireyifu") && !hit.transform.GetComponent<Dinosaur>().isFireCloth)
                             {
+                                // The sound is for putting the outfit on, not for the re-dressing
+                                // that loads and animations do.
+                                AudioPlayer.Instance.PlaySound("clothes");
                                 hit.transform.GetComponent<Dinosaur>().ChangeClothToFireMan();
                                 obj.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("FireStation/gearlockers/yifu2_1");
                                 obj.name = "putongyifu";

@@ -18,7 +18,8 @@ public class Tipmanager : MonoBehaviour
     {
         get
         {
-            if (_instance == null)
+            // A Tipmanager made with new compares equal to null, so the reference itself is tested.
+            if ((object)_instance == null)
             {
                 _instance = new Tipmanager();
             }
@@ -130,9 +131,8 @@ public class Tipmanager : MonoBehaviour
             tipprefab.transform.position = new Vector3(beginPos.x+offset.x, beginPos.y+offset.y, 0);
             tipprefab.transform.localScale = Vector3.one;
 
-            // The bob target uses beginPos.y without the offset, so the arrow ends at beginPos.y +
-            // 0.5 whatever offset.y is.
-            tipprefab.transform.DOMoveY(beginPos.y + 0.5f, 1f).SetLoops(4, LoopType.Yoyo).
+            // The arrow bobs 0.5 units above its offset start.
+            tipprefab.transform.DOMoveY(beginPos.y + offset.y + 0.5f, 1f).SetLoops(4, LoopType.Yoyo).
                 OnComplete(() =>
                 {
                     Destroy(tipprefab);
@@ -142,7 +142,7 @@ public class Tipmanager : MonoBehaviour
         {
             tipprefab.transform.DOKill();
             tipprefab.transform.position = new Vector3(beginPos.x + offset.x, beginPos.y + offset.y, 0);
-            tipprefab.transform.DOMoveY(beginPos.y + 0.5f, 1f).SetLoops(4, LoopType.Yoyo).
+            tipprefab.transform.DOMoveY(beginPos.y + offset.y + 0.5f, 1f).SetLoops(4, LoopType.Yoyo).
                 OnComplete(() =>
                 {
                     Destroy(tipprefab);

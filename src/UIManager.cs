@@ -120,9 +120,10 @@ public class UIManager : MonoBehaviour
 
     public void BackGameSelectScene(float delay = 0.0f)
     {
-        // The scene loads after the delay in seconds; the delay defaults to 0.
+        // The station scene, where the games are chosen, loads after the delay in seconds; the
+        // delay defaults to 0.
         ScheduleManager.Schedule (delegate () {
-            SceneManager.LoadScene ("");
+            SceneManager.LoadScene ("Start");
         }, delay, false, 1f);
     }
 
@@ -174,8 +175,8 @@ public class UIManager : MonoBehaviour
     private static GameObject parentalGate = null;
     public ParentalGate ShowParentalGate(Transform canvas)
     {
-        // With a null canvas nothing is shown, and the previously created gate, if any, is
-        // returned.
+        // With a null canvas nothing is shown: the gate made earlier is returned, or null when
+        // there is none.
         if (canvas != null)
         {
             if (parentalGatePrefab == null) parentalGatePrefab = Resources.Load<GameObject>("UIPrefab/ParentalGate");
@@ -188,7 +189,7 @@ public class UIManager : MonoBehaviour
             parentalGate.GetComponent<RectTransform>().offsetMax = Vector2.zero;
             parentalGate.GetComponent<RectTransform>().offsetMin = Vector2.zero;
         }
-        return parentalGate.GetComponent<ParentalGate>();
+        return parentalGate ? parentalGate.GetComponent<ParentalGate>() : null;
     }
 
     private static GameObject settingPrefab = null;

@@ -39,7 +39,7 @@ public class UI_EvaluteCon : MonoBehaviour
         // Records that the prompt was handled so it is not offered again.
         GameManager.instance.SetisShowEvalute();
         parentalGate.onParentAgree -= OnParentAgree;
-        parentalGate.onParentAgree-= OnParentNotAgree;
+        parentalGate.onParentNotAgree -= OnParentNotAgree;
         // The gate is destroyed before this prompt, since both are torn down together on
         // agreement.
         Destroy(parentalGate.gameObject);
@@ -48,7 +48,7 @@ public class UI_EvaluteCon : MonoBehaviour
     private void OnParentNotAgree()
     {
         parentalGate.onParentAgree -= OnParentAgree;
-        parentalGate.onParentAgree -= OnParentNotAgree;
+        parentalGate.onParentNotAgree -= OnParentNotAgree;
         // On refusal only the gate closes; the prompt stays open so the parent can try again or
         // quit.
         Destroy(parentalGate.gameObject);

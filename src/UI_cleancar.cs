@@ -237,7 +237,7 @@ public class UI_cleancar : MonoBehaviour
                 AudioPlayer.Instance.PlaySound("right");
                 mainTrans.Find("car/water").gameObject.SetActive(false);
                 chooseUI.Find("allBtn/rag/right").gameObject.SetActive(true);
-                chooseUI.Find("allBtn/rag").GetComponent<Button>().enabled = true;
+                chooseUI.Find("allBtn/rag").GetComponent<Button>().enabled = false;
                 chooseUI.Find("allBtn/brush").GetComponent<Button>().enabled = true;
                 targetTrans.gameObject.SetActive(false);
                 UIManager.instance.ShowParticle3D(null, Vector3.zero, "Particle/Prefab/SparkleyellowFullScreen");

@@ -57,13 +57,13 @@ public class UI_shop : MonoBehaviour
     {
         IapManager.instance.BuyFullVersion();
         parentalGate.onParentAgree -= OnParentAgree;
-        parentalGate.onParentAgree -= OnParentNotAgree;
+        parentalGate.onParentNotAgree -= OnParentNotAgree;
         Destroy(parentalGate.gameObject);
     }
     private void OnParentNotAgree()
     {
         parentalGate.onParentAgree -= OnParentAgree;
-        parentalGate.onParentAgree -= OnParentNotAgree;
+        parentalGate.onParentNotAgree -= OnParentNotAgree;
         Destroy(parentalGate.gameObject);
     }
 

@@ -77,13 +77,13 @@ public class UI_shopsingle : MonoBehaviour
     {
         IapManager.instance.BuyItem(cIAPID);
         parentalGate.onParentAgree -= OnParentAgree;
-        parentalGate.onParentAgree -= OnParentNotAgree;
+        parentalGate.onParentNotAgree -= OnParentNotAgree;
         Destroy(parentalGate.gameObject);
     }
     private void OnParentNotAgree()
     {
         parentalGate.onParentAgree -= OnParentAgree;
-        parentalGate.onParentAgree -= OnParentNotAgree;
+        parentalGate.onParentNotAgree -= OnParentNotAgree;
         Destroy(parentalGate.gameObject);
     }
 

@@ -26,11 +26,12 @@ public class boatgameUI : MonoBehaviour {
         foreach (var btn in choose)
         {
             GameObject tipObj = btn.transform.Find("tip").gameObject;
-            // The material is shared by every image using it, so setting Invert here affects them
-            // all.
+            // The material may be shared by every image using it, so each button gets a copy of its
+            // own before Invert is set.
             Material mat = btn.GetComponent<Image>().material;
             if(mat)
             {
+                mat = btn.GetComponent<Image>().material = new Material(mat);
                 mat.SetInt("Invert", 1);
             }
             tipObj.SetActive(false);

@@ -25,6 +25,7 @@ public class helicopterUI : MonoBehaviour
             Material mat = btn.GetComponent<UnityEngine.UI.Image>().material;
             if (mat)
             {
+                mat = btn.GetComponent<UnityEngine.UI.Image>().material = new Material(mat);
                 mat.SetInt("Invert", 1);
             }
             tip.SetActive(false);

@@ -73,8 +73,9 @@ public class juicegameC : MonoBehaviour
            
             fruitTrans.DOMove(targetPos,0.5f).OnComplete(delegate
             {
-                // Exactly 3 so the button tween runs once, not on each later fruit.
-                if(fruitTrans.parent.childCount==3)
+                // The count at the drop, exactly 3 for the third fruit, so the button tween runs
+                // once, not on each later fruit, even when a fourth lands before this one arrives.
+                if(childCount==3)
                 {
                     transform.Find("btn_complete").GetComponent<RectTransform>().DOAnchorPosY(-75f, 0.5f);
                 }

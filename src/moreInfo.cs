@@ -66,7 +66,7 @@ public class moreInfo : MonoBehaviour
             }
             else
             {
-                if (jsonStr[0] == '{' || jsonStr[0] == '[')
+                if (jsonStr.Length > 0 && (jsonStr[0] == '{' || jsonStr[0] == '['))
                 {
                     JsonData jd = JsonMapper.ToObject(jsonStr.Trim());
 
@@ -132,6 +132,11 @@ public class moreInfo : MonoBehaviour
                 }
                 File.WriteAllBytes(bgFile, www.bytes);
                 bgTexNum++;
+                // The last background waits for logos that are still on their way.
+                while (bgTexNum == totalTexNum && logoTexNum < totalTexNum)
+                {
+                    yield return null;
+                }
                 if ((bgTexNum == logoTexNum) && (bgTexNum == totalTexNum))
                 {
                     Debug.Log("DownLoadFinfished------------");

@@ -85,7 +85,7 @@ public class AlarmRoomTests : GameTest
         Assert.Empty(Host.Exceptions);
     }
 
-    /// <summary>A banner (down at y -8) with the wrong tool "pipe" and the right tool "ladder_right", each with its own material and a tip.</summary>
+    /// <summary>A banner (down at y -8) with the wrong tool "pipe" and the right tool "ladder_right", sharing one material, each with a tip.</summary>
     static (Transform banner, Button pipe, Button right, SpriteRenderer wrong) Banner(GameObject ui)
     {
         Ui<Button>(ui.transform, "BackBtn");
@@ -94,8 +94,7 @@ public class AlarmRoomTests : GameTest
         Button Tool(string name)
         {
             Ui<Image>(banner, name + "/tip");
-            Image image = Ui<Image>(banner, name);
-            image.material = new Material(image.material);
+            Ui<Image>(banner, name);
             return Ui<Button>(banner, name);
         }
         return (banner, Tool("pipe"), Tool("ladder_right"), new GameObject("wrong").AddComponent<SpriteRenderer>());
@@ -134,6 +133,7 @@ public class AlarmRoomTests : GameTest
         Assert.True(wrong.gameObject.activeSelf);
         Assert.True(pipe.transform.Find("tip").gameObject.activeSelf);
         Assert.Equal(0, pipe.GetComponent<Image>().material.GetInt("Invert"));
+        Assert.Equal(1, right.GetComponent<Image>().material.GetInt("Invert"));
         Host.Run(0.3f);
         Assert.NotEqual(Vector3.zero, wrong.transform.position);
         Host.Run(1.3f);
@@ -176,6 +176,7 @@ public class AlarmRoomTests : GameTest
 
         Assert.True(Host.ClickButton(pipe));
         Assert.True(wrong.gameObject.activeSelf);
+        Assert.Equal(1, right.GetComponent<Image>().material.GetInt("Invert"));
         Assert.False(Host.ClickButton(pipe));
         Host.Run(1.6f);
         Assert.False(wrong.gameObject.activeSelf);

@@ -23,6 +23,11 @@ public class BootTests : GameTest
         Host.Run(0.2f);
         Assert.Equal("main", Host.ActiveScene);
         Assert.True(manager != null, "GameManager is kept across the load");
+
+        GameManager copy = Manager();                        // a scene that holds the manager again
+        Host.Frame();
+        Assert.True(copy == null && GameManager.instance == manager);
+        Assert.Same(setting.GetComponent<GameSettingCon>(), GameSettingCon.instance);
         Assert.Empty(Host.Exceptions);
     }
 }

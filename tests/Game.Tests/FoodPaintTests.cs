@@ -65,14 +65,15 @@ public class FoodPaintTests : GameTest
         Transform fruits = game.mainTrans.Find("fruit");
         Assert.Equal(0, fruits.childCount);
         RectTransform complete = (RectTransform)Canvas.Find("btn_complete");
-        foreach (GameObject fruit in new[] { apple, orange, apple })
+        foreach (GameObject fruit in new[] { apple, orange, apple, orange })    // the fourth lands before the third arrives
         {
             Assert.Equal(600, complete.anchoredPosition.y, 1);
             Host.DragUI(fruit, Pos(fruit), machine + new Vector2(2, 3));
-            Host.Run(1.1f);
+            Host.Run(0.2f);
         }
-        Assert.Equal(3, fruits.childCount);
-        for (int i = 0; i < 3; i++) Assert.Equal(game.mainTrans.Find("fruitpos/" + (i + 1)).position, fruits.GetChild(i).position);
+        Host.Run(1.1f);
+        Assert.Equal(4, fruits.childCount);
+        for (int i = 0; i < 4; i++) Assert.Equal(game.mainTrans.Find("fruitpos/" + (i + 1)).position, fruits.GetChild(i).position);
         Assert.Equal(menu, Pos(apple));
         Assert.Equal(-75, complete.anchoredPosition.y, 1);
 

@@ -94,6 +94,13 @@ public class HelperTests : GameTest
         dino.GetComponent<Animator>().Play("idle");
         Host.Run(1);
         Assert.Equal(new[] { "walk", "idle" }, ended);
+        var twin = new GameObject("twin");                   // a second user of the same controller
+        twin.AddComponent<Animator>().runtimeAnimatorController = dino.GetComponent<Animator>().runtimeAnimatorController;
+        twin.AddComponent<Bones2D.Armature>().gameObject.AddComponent<AnimationEventUtil>();
+        Host.Frame();
+        dino.GetComponent<Animator>().Play("walk");
+        Host.Run(1.4f);
+        Assert.Equal(new[] { "walk", "idle", "walk" }, ended);
 
         // Contacts forwarded with the receiving TriggerEvent.
         GameObject zone = Sprite("zone", new Vector3(0, 3), 2, 2);

@@ -25,7 +25,6 @@ public class RescueTests : GameTest
         foreach (string tool in tools)
         {
             Image image = Ui<Image>(banner, tool);
-            image.material = new Material(image.material);
             image.gameObject.AddComponent<Button>();
             Ui<RectTransform>(image.transform, "tip");
         }
@@ -210,6 +209,14 @@ public class RescueTests : GameTest
         Assert.False(house.pipe.activeInHierarchy);
         Assert.False(house.bottle.activeSelf);
         Assert.Equal("fireengine", Singleton<GameData>.Instance.currentCar);
+
+        for (int n = 0; n < 10; n++)    // a single fire is never turned off
+        {
+            house = new GameObject("House").AddComponent<House>();
+            Child(house.transform, "fire", true).AddComponent<HouseFire>();
+            Host.Frame();
+            Assert.True(house.transform.Find("fire").gameObject.activeSelf);
+        }
         Clean();
     }
 
@@ -259,7 +266,7 @@ public class RescueTests : GameTest
     }
 
     /// <summary>The rescue scene: 30 windows on screen, three children kept aside, the fire prefab and the rescuer.</summary>
-    static BuildingGame BuildBuilding(out CarUIController cc)
+    static BuildingGame BuildBuilding(out CarUIController cc, int rows = 5, int cols = 6)
     {
         var game = new GameObject("BuildingGame").AddComponent<BuildingGame>();
         cc = Banner(game, "ladder_right", "water_right");
@@ -284,10 +291,10 @@ public class RescueTests : GameTest
             building.childrens[i] = Sprite("kid" + i, new Vector3(100, 0), 0.4f, 0.4f, Touch, building.transform).transform;
             building.childrens[i].gameObject.AddComponent<BuildingBaby>().gameObject.AddComponent<Animator>();
         }
-        for (int row = 0; row < 5; row++)
+        for (int row = 0; row < rows; row++)
         {
             Transform floor = Child(building.transform, "floor" + row, true).transform;
-            for (int col = 0; col < 6; col++)
+            for (int col = 0; col < cols; col++)
             {
                 GameObject window = Child(floor, "window", true);
                 window.transform.position = new Vector3(-3.75f + 1.5f * col, -2 + row);
@@ -339,6 +346,14 @@ public class RescueTests : GameTest
         Assert.Equal("ladder", Singleton<GameData>.Instance.currentCar);
         Assert.True(Active(game.transform, "firework"));
         Assert.True(Active(cc.transform, "NextBtn"));
+
+        for (int n = 0; n < 5; n++)    // four windows still get a child and a fire
+        {
+            building = BuildBuilding(out _, 1, 4).transform.Find("building");
+            Host.Run(0.6f);
+            Assert.NotEmpty(building.GetComponentsInChildren<BuildingFire>());
+            Assert.Contains(building.GetComponent<Buiding>().childrens, k => k.position.x < 50);
+        }
         Clean();
     }
 

@@ -103,10 +103,17 @@ public class UiHelpersTests : GameTest
         Assert.Equal(new Vector3(3, -1, 0), tip.position);
         Host.Run(1f);
         Assert.Equal(-0.5f, tip.position.y, 3);
+        Tipmanager.instance.ShowClickTip(new Vector3(3, -1, 0), Vector3.up * 2);
+        Host.Run(1f);
+        Assert.Equal(1.5f, tip.position.y, 3);
         Host.Run(2.9f);
         Assert.True(tip != null, "the killed move tween does not remove the arrow");
         Host.Run(0.2f);
         Assert.True(tip == null);
+
+        ui.BackGameSelectScene();
+        Host.Frame();
+        Assert.Equal("Start", Host.ActiveScene);
         Assert.Empty(Host.Exceptions);
     }
 }
