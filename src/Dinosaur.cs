@@ -71,6 +71,7 @@ public class Dinosaur : MonoBehaviour
         // made.
         order = transform.Find("order");
         var seq = DOTween.Sequence();
+        seq.SetTarget(this);
         seq.Append(order.DOScale(1, 0.5f));
         seq.Append(order.DOScale(1.2f, 0.5f));
         seq.SetLoops(-1);
@@ -276,6 +277,8 @@ public class Dinosaur : MonoBehaviour
 
     void OnDestroy()
     {
+        // The pulse loops forever, so it ends here with its dinosaur.
+        DOTween.Kill(this);
         // Only objects named didi or gege keep their state; any other name is not saved.
         if (transform.name == "didi")
         {

@@ -12,7 +12,8 @@ public class Pieces : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        random = new Random((int)DateTime.Now.Ticks);
+        // The instance id keeps pieces that start in the same frame from moving alike.
+        random = new Random((int)DateTime.Now.Ticks + GetInstanceID());
         DoAnimation();
     }
 

@@ -76,6 +76,7 @@ public class Tipmanager : MonoBehaviour
             // through the new hint.
             tipprefab.transform.DOKill();
             tipprefab.transform.position = new Vector3(beginPos.x, beginPos.y, 0);
+            tipprefab.transform.localScale = Vector3.one;
             tipprefab.transform.DOMove(EndPos, 1.5f).SetLoops(2).OnComplete(() =>
             {
                 Destroy(tipprefab);
@@ -110,6 +111,7 @@ public class Tipmanager : MonoBehaviour
         {
             tipprefab.transform.DOKill();
             tipprefab.transform.position = new Vector3(beginPos.x, beginPos.y, 0);
+            tipprefab.transform.localScale = Vector3.one;
             tipprefab.transform.DOMoveY(beginPos.y + 0.5f, 1f).SetLoops(4, LoopType.Yoyo).
                 OnComplete(() =>
                 {
@@ -142,6 +144,7 @@ public class Tipmanager : MonoBehaviour
         {
             tipprefab.transform.DOKill();
             tipprefab.transform.position = new Vector3(beginPos.x + offset.x, beginPos.y + offset.y, 0);
+            tipprefab.transform.localScale = Vector3.one;
             tipprefab.transform.DOMoveY(beginPos.y + offset.y + 0.5f, 1f).SetLoops(4, LoopType.Yoyo).
                 OnComplete(() =>
                 {
@@ -183,10 +186,11 @@ public class Tipmanager : MonoBehaviour
             tipprefab.transform.DOKill();
             if (trans != null)
             {
-                // A reused arrow is reparented to the new transform but keeps its earlier scale.
+                // A reused arrow is reparented to the new transform and takes the UI scale again.
                 tipprefab.transform.SetParent(trans);
             }
             tipprefab.transform.position = new Vector3(beginPos.x, beginPos.y, 10);
+            tipprefab.transform.localScale = new Vector3(78, 78, 78);
             tipprefab.transform.DOMoveY(beginPos.y + 0.5f, 1f).SetLoops(4, LoopType.Yoyo).
                 OnComplete(() =>
                 {

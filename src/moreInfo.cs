@@ -102,7 +102,7 @@ public class moreInfo : MonoBehaviour
             if ((www.error != null) && (www.error.Length > 0))
             {
             }
-            else if (www.responseHeaders["CONTENT-LENGTH"] == www.bytes.Length.ToString())
+            else if (!www.responseHeaders.TryGetValue("CONTENT-LENGTH", out string length) || length == www.bytes.Length.ToString())
             {
                 string logoFile = Application.persistentDataPath + savelogoPath + "/" + texname + ".png";
                 if (IsInsideFolder(Application.persistentDataPath + savelogoPath, logoFile))
@@ -123,7 +123,7 @@ public class moreInfo : MonoBehaviour
             if ((www.error != null) && (www.error.Length > 0))
             {
             }
-            else if (www.responseHeaders["CONTENT-LENGTH"] == www.bytes.Length.ToString())
+            else if (!www.responseHeaders.TryGetValue("CONTENT-LENGTH", out string length) || length == www.bytes.Length.ToString())
             {
                 string bgFile = Application.persistentDataPath + savebgPath + "/" + texname + ".png";
                 if (!IsInsideFolder(Application.persistentDataPath + savebgPath, bgFile))
