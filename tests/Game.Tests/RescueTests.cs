@@ -265,7 +265,7 @@ public class RescueTests : GameTest
         Clean();
     }
 
-    /// <summary>The rescue scene: 30 windows on screen, three children kept aside, the fire prefab and the rescuer.</summary>
+    /// <summary>The rescue scene: rows x cols windows on screen (30 by default), three children kept aside, the fire prefab and the rescuer.</summary>
     static BuildingGame BuildBuilding(out CarUIController cc, int rows = 5, int cols = 6)
     {
         var game = new GameObject("BuildingGame").AddComponent<BuildingGame>();
