@@ -54,15 +54,15 @@ public class AnimationEventUtil : MonoBehaviour{
 			foreach(AnimationClip clip in rac.animationClips){
 					// A clip that another user of the controller reached first already has its end event.
 					if( null != clip && !System.Array.Exists(clip.events, e => e.functionName == "OnAnimationEnd")){
-							AnimationEvent changeXEvent = new AnimationEvent();
+							AnimationEvent endEvent = new AnimationEvent();
 							// Fires at clip length plus animationLenthDelta; a 1.2 s clip with
 							// delta 0.1 fires at 1.3 s.
-							changeXEvent.time = clip.length + animationLenthDelta ; 
+							endEvent.time = clip.length + animationLenthDelta ; 
 							// Must match the OnAnimationEnd method name; the clip name goes along
 							// so handlers can tell clips apart.
-							changeXEvent.functionName = "OnAnimationEnd";
-							changeXEvent.stringParameter = clip.name;
-							clip.AddEvent(changeXEvent);
+							endEvent.functionName = "OnAnimationEnd";
+							endEvent.stringParameter = clip.name;
+							clip.AddEvent(endEvent);
 					} 
 			} 
 		}
@@ -85,11 +85,11 @@ public class AnimationEventUtil : MonoBehaviour{
 		}
 		foreach(AnimationClip clip in rac.animationClips){
 				if( null != clip){
-						AnimationEvent changeXEvent = new AnimationEvent();
-						changeXEvent.time = clip.length + animationLenthDelta ; 
-						changeXEvent.functionName = "OnAnimationEnd";
-						changeXEvent.stringParameter = clip.name;
-						clip.AddEvent(changeXEvent);
+						AnimationEvent endEvent = new AnimationEvent();
+						endEvent.time = clip.length + animationLenthDelta ; 
+						endEvent.functionName = "OnAnimationEnd";
+						endEvent.stringParameter = clip.name;
+						clip.AddEvent(endEvent);
 				} 
 		} 
 	}
