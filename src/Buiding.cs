@@ -14,7 +14,7 @@ public class Buiding : MonoBehaviour {
 	void Start () {
 		 
 		// Windows are filled half a second after Start.
-		ScheduleManager.Schedule(new UnityAction(DelayToCreate),0.5f,false,1);
+		ScheduleManager.Schedule(DelayToCreate,0.5f,false,1);
 	}
 	void DelayToCreate(){
 		DateTime now = DateTime.Now;
@@ -48,8 +48,8 @@ public class Buiding : MonoBehaviour {
 		foreach (Window w in ws) {
 			int rnd = random.Next(0, 4);
             if (rnd == 0 && !w.IsUse) {
-                Transform top = w.OnFire();
-                fires.Add(top);
+                Transform fire = w.OnFire();
+                fires.Add(fire);
             } 
         }
 		Window free = Array.Find(ws, x => !x.IsUse);
