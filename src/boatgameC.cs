@@ -79,7 +79,7 @@ public class boatgameC : MonoBehaviour {
 
         // Waits two seconds so the happy animation plays before the people are hidden and the
         // camera pans to the ship.
-        ScheduleManager.Schedule(new UnityAction(() => {
+        ScheduleManager.Schedule(() => {
             PeopleTrans.gameObject.SetActive(false);
             // Fire touches are enabled before the fire objects appear at the end of the camera
             // pan.
@@ -98,7 +98,7 @@ public class boatgameC : MonoBehaviour {
                 carTrans.Find("water").gameObject.SetActive(true);
                 AudioPlayer.Instance.PlayMusic("water", 1, true);
             });
-        }), 2, false);
+        }, 2, false);
     }
     // Update is called once per frame
     void Update () {
