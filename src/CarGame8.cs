@@ -29,7 +29,7 @@ public class CarGame8 : Cargame
         // Static stops the car from moving, so it stays parked while the camera pans away from it.
         car.bodyType = RigidbodyType2D.Static;
 
-        var seq = (DOTween.Sequence());
+        var seq = DOTween.Sequence();
         // The pan distance is scaled by this object's x scale; at scale 2 the camera moves 9
         // units.
         seq.Append(Camera.main.transform.DOMoveX(Camera.main.transform.position.x + 4.5f * transform.localScale.x,
@@ -76,7 +76,7 @@ public class CarGame8 : Cargame
                         AudioPlayer.Instance.PlaySound("fire", 1, 0);
                         AudioPlayer.Instance.PlaySound("foam", 1, 0);
 
-                        var seq = (DOTween.Sequence());
+                        var seq = DOTween.Sequence();
                         // The fire takes two seconds to shrink away, and the ending runs only
                         // after that.
                         seq.Append(fire.DOScale(0, 2));
