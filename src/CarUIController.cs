@@ -80,7 +80,7 @@ public class CarUIController : MonoBehaviour
             // sprite.
             wrong.sprite = Resources.Load<Sprite>("RunCar/things/" + btn.name);
             wrong.gameObject.SetActive(true);
-            var seq = (DOTween.Sequence());
+            var seq = DOTween.Sequence();
             // The renderer is the sequence's target, so the Kill above finds a shake still running.
             seq.SetTarget(wrong);
             seq.Append(wrong.transform.DOShakePosition(1, 1, 10, 90, false, true));
@@ -95,7 +95,7 @@ public class CarUIController : MonoBehaviour
 
     public void ShowBanner(Action action = null)
     {
-        var seq = (DOTween.Sequence());
+        var seq = DOTween.Sequence();
         seq.Append(banner.DOMoveY(-3.9f,0.5f));
         seq.AppendCallback(() =>
         {
