@@ -33,19 +33,19 @@ public class Flower : MonoBehaviour {
 
             // Runs alongside the rotate tween: water stops at 1.5s, about 0.5s after it starts at
             // the end of the 1s tilt, and the can returns at 2.5s.
-            Sequence yaSequence = DOTween.Sequence();
-            yaSequence.AppendInterval(1.5f);
-            yaSequence.AppendCallback(delegate {
+            Sequence waterSequence = DOTween.Sequence();
+            waterSequence.AppendInterval(1.5f);
+            waterSequence.AppendCallback(delegate {
                 bottle.transform.Find("water").GetComponent<Particle2DSystem>().Stop();
             });
 
-            TweenCallback yaCallback = null;
-            yaSequence.AppendInterval(1f);
+            TweenCallback returnCallback = null;
+            waterSequence.AppendInterval(1f);
             // Only a flower whose own name contains "shui" swaps its sprite and plays a sound; the
             // can always returns to its slot.
             if (transform.name.Contains("shui")) {
                 //鲜花，替换贴图
-                yaCallback = delegate {
+                returnCallback = delegate {
                     AudioPlayer.Instance.PlaySound("flower");
                     sd.enabled = true;
                     bottle.transform.localRotation = Quaternion.Euler(0f, 0f, 0f);
@@ -53,14 +53,14 @@ public class Flower : MonoBehaviour {
                     this.transform.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("FireStation/gearlockers/room_hua_1_1");
                 };
             } else {
-                yaCallback = delegate {
+                returnCallback = delegate {
                     sd.enabled = true;
                     bottle.transform.localRotation = Quaternion.Euler(0f, 0f, 0f);
                     thc.BackToPosition(sd);
                 };
             }
 
-            yaSequence.AppendCallback(yaCallback);
+            waterSequence.AppendCallback(returnCallback);
         }
     }
 }
