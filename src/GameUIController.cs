@@ -69,7 +69,7 @@ public class GameUIController : MonoBehaviour
             btn.GetComponent<Image>().material.SetInt("Invert", 0);
             wrong.sprite = Resources.Load<Sprite>("RunCar/things/" + btn.name);
             wrong.gameObject.SetActive(true);
-            var seq = (DOTween.Sequence());
+            var seq = DOTween.Sequence();
             seq.Append(wrong.transform.DOShakePosition(1, 1, 10, 90, false, true));
             seq.AppendInterval(0.5f);
             seq.AppendCallback(() => { wrong.gameObject.SetActive(false); });

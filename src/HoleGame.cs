@@ -61,7 +61,7 @@ public class HoleGame : Cargame
         // World offsets are scaled by the level's x scale so moves fit any level size.
         scale = transform.localScale.x;
         
-        var seq = (DOTween.Sequence());
+        var seq = DOTween.Sequence();
         seq.AppendInterval(1.0f);
         // Rises 9 scaled units, waits, then returns to the start position before the banner shows.
         seq.Append(transform.DOMoveY(transform.position.y + 9 * scale, 4.0f));
@@ -74,7 +74,7 @@ public class HoleGame : Cargame
     {
         // The rope drop runs in parallel; the camera moves at 1.3 s and winching opens at 5.3 s.
         rope.DOMoveY(4 * scale, 5.0f);
-        var seq = (DOTween.Sequence());
+        var seq = DOTween.Sequence();
         seq.AppendInterval(1.3f);
         seq.AppendCallback(MoveCamera);
         seq.AppendInterval(4.0f);
@@ -150,7 +150,7 @@ public class HoleGame : Cargame
         curChild.DOMoveY(curChild.position.y, 2.0f);
         rope.DOMoveY(rope.position.y, 2.0f);
         transform.DOMoveY(0, 2.0f);
-        var seq = (DOTween.Sequence());
+        var seq = DOTween.Sequence();
         seq.AppendInterval(2.5f);
         // Played at once, not after the interval, because the call is outside the sequence.
         AudioPlayer.Instance.PlaySound("happy", 1, 0);
