@@ -7,7 +7,7 @@ using DG.Tweening;
 /// shown.
 /// </summary>
 public class littlewaterCollider : MonoBehaviour {
-    bool isfirstC = true;
+    bool isDry = true;
     UI_cleancar gameC;
 	// Use this for initialization
 	void Start () {
@@ -18,11 +18,11 @@ public class littlewaterCollider : MonoBehaviour {
     {
         if(collision.transform.name=="rag")
         {
-            // isfirstC true means not yet sprayed, so the rag only removes drops that the spray
+            // isDry true means not yet sprayed, so the rag only removes drops that the spray
             // has shown, and each once.
-            if (! isfirstC)
+            if (! isDry)
             {
-                isfirstC = true;
+                isDry = true;
                 transform.GetComponent<Image>().DOFade(0, 0.5f).OnComplete(()=>
                 {
                     gameObject.SetActive(false);
@@ -32,10 +32,10 @@ public class littlewaterCollider : MonoBehaviour {
         }
         else if(collision.transform.name=="spray")
         {
-            if (isfirstC)
+            if (isDry)
             {
 
-                isfirstC = false;
+                isDry = false;
                 gameObject.GetComponent<Image>().DOFade(1, 0.5f);
                 gameC.waterNum++;
             }
