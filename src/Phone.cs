@@ -7,7 +7,7 @@ using System;
 /// </summary>
 public class Phone : MonoBehaviour
 {
-    private float deltaTime;
+    private float onScreenTime;
     private float randTime;
     System.Random random = new System.Random((int)DateTime.Now.Ticks);
     // Use this for initialization
@@ -56,20 +56,20 @@ public class Phone : MonoBehaviour
         // rings only after a full on-screen interval.
         if (screenPos.x >= 0 && screenPos.x <= Screen.width)
         {
-            deltaTime += Time.deltaTime;
-            if (deltaTime >= randTime)
+            onScreenTime += Time.deltaTime;
+            if (onScreenTime >= randTime)
             {
                 PhoneRing();
                 // The next ring comes 6 to 10 seconds later, after this one is put down.
                 randTime = random.Next(6, 11);
-                deltaTime = 0f;
+                onScreenTime = 0f;
             }
         }
         else
         {
-            if (deltaTime > 0f)
+            if (onScreenTime > 0f)
             {
-                deltaTime = 0f;
+                onScreenTime = 0f;
             }
         }
     }
