@@ -44,7 +44,7 @@ public class moreController : MonoBehaviour
             r.Dispose();
             isloaded = true;
         }
-        else if ((File.Exists(Application.persistentDataPath + localTxTpath)))
+        else if (File.Exists(Application.persistentDataPath + localTxTpath))
         {
             StreamReader r = new FileInfo(Application.persistentDataPath + localTxTpath).OpenText();
             jsonStr = r.ReadToEnd();
