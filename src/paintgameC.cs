@@ -215,7 +215,7 @@ public class paintgameC : MonoBehaviour
     /// Stickers released outside the picture are destroyed. isInPattern is kept by the trigger
     /// callbacks above. The integer Range excludes its max, so the sound is sticker1 or sticker2.
     /// </summary>
-    public void OnEndDrag(SpriteDrag sd, bool tempT)
+    public void OnEndDrag(SpriteDrag sd, bool isIn)
     {
         if (sd.GetComponent<Sticker>().isInPattern)
         {
@@ -357,7 +357,7 @@ public class paintgameC : MonoBehaviour
         if (toggle.isOn)
         {
             (toggle.transform.Find("Background") as RectTransform).anchoredPosition = new Vector2(-20, 0);
-            var spriteName = (toggle.transform.Find("Background").GetComponent<Image>().sprite).name;
+            var spriteName = toggle.transform.Find("Background").GetComponent<Image>().sprite.name;
             Debug.Log(spriteName);
             scribbleNode.Find("ScribbleColorCanvas").GetComponent<ScribblePainter>().penColor = penColors[spriteName];
 
@@ -375,7 +375,7 @@ public class paintgameC : MonoBehaviour
         if (toggle.isOn)
         {
             (toggle.transform.Find("Background") as RectTransform).anchoredPosition = new Vector2(-20, 0);
-            var spriteName = (toggle.transform.Find("Background").GetComponent<Image>().sprite).name;
+            var spriteName = toggle.transform.Find("Background").GetComponent<Image>().sprite.name;
             Debug.Log("Image/paintgame/Twinkle/" + spriteName);
             // The glitter texture is loaded by sprite name. A missing resource loads as null.
             seledTwinkle = Resources.Load<Texture>("Image/paintgame/Twinkle/" + spriteName);
