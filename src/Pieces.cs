@@ -31,7 +31,7 @@ public class Pieces : MonoBehaviour
 
         float time = random.Next(50, 100) * 0.1f;
         
-        var seq = (DOTween.Sequence());
+        var seq = DOTween.Sequence();
         seq.SetTarget(this);
         seq.Append(transform.DOLocalMove(new Vector3(x,y,0),time));
         seq.AppendCallback(() =>
