@@ -125,7 +125,7 @@ public class ThingContainer : MonoBehaviour
                 {
                     foreach (RaycastHit2D hit in hits)
                     {
-                        if ((hit.collider.name == ("didi")) || hit.collider.name == "gege")
+                        if (hit.collider.name == "didi" || hit.collider.name == "gege")
                         {
                             // Dressing swaps the held item: a fire outfit put on turns the held
                             // item into the normal outfit, and the reverse.
@@ -202,7 +202,7 @@ public class ThingContainer : MonoBehaviour
                 {
                     foreach (RaycastHit2D hit in hits)
                     {
-                        if ((hit.collider.name == ("didi")) || hit.collider.name == "gege")
+                        if (hit.collider.name == "didi" || hit.collider.name == "gege")
                         {
                             Dinosaur dinor = hit.transform.GetComponent<Dinosaur>();
                             // A busy character (treadmill, sleeping or training) rejects the
