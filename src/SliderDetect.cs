@@ -96,13 +96,13 @@ public class SliderDetect : MonoBehaviour {
            
         }
 	}
-    public moveDirection GetMoveDirection(Vector2 kolaPos, Vector2 mousePos)
+    public moveDirection GetMoveDirection(Vector2 startPos, Vector2 mousePos)
     {
-        float angle = Vector2.Angle(mousePos - kolaPos, Vector2.right);
+        float angle = Vector2.Angle(mousePos - startPos, Vector2.right);
 
         // Vector2.Angle only gives 0 to 180, so downward drags are mapped to 180 to 360 for a
         // full-circle angle.
-        if (kolaPos.y > mousePos.y)
+        if (startPos.y > mousePos.y)
             angle = 360 - angle;
 
         // Right covers 300 to 70 degrees, wider than the other sectors; exact boundaries 70, 135
