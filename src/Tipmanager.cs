@@ -31,13 +31,13 @@ public class Tipmanager : MonoBehaviour
     /// <summary>
     /// Prefab loaded from Resources once, then reused by every Show method.
     /// </summary>
-    private static GameObject go;
+    private static GameObject tipPrefab;
 
     /// <summary>
     /// The one live tip instance; every Show method reuses it if present instead of spawning a
     /// second arrow.
     /// </summary>
-    private static GameObject tipprefab;
+    private static GameObject tipInstance;
 
     private string PrefabPath = "UIPrefab/tip";
     
@@ -48,38 +48,38 @@ public class Tipmanager : MonoBehaviour
     /// <param name="EndPos">½áÊøÎ»ÖÃ</param>
     public void ShowMoveTip(Vector3 beginPos, Vector3 EndPos)
     {
-        if (go == null)
+        if (tipPrefab == null)
         {
-            // Path is relative to a Resources folder; a missing prefab leaves go null and
+            // Path is relative to a Resources folder; a missing prefab leaves tipPrefab null and
             // Instantiate then fails.
-            go = Resources.Load<GameObject>(PrefabPath);
+            tipPrefab = Resources.Load<GameObject>(PrefabPath);
         }
         //Ö»´æÔÚÒ»¸öÌáÊ¾Ìå
-        if (tipprefab == null)
+        if (tipInstance == null)
         {
-            tipprefab = Instantiate(go);
+            tipInstance = Instantiate(tipPrefab);
 
             // Z is forced to 0 so the arrow sits on the same plane regardless of the caller's z.
-            tipprefab.transform.position = new Vector3(beginPos.x, beginPos.y, 0);
-            tipprefab.transform.localScale = Vector3.one;
+            tipInstance.transform.position = new Vector3(beginPos.x, beginPos.y, 0);
+            tipInstance.transform.localScale = Vector3.one;
 
             // SetLoops(2) with the default Restart type plays the move twice, 3 seconds in all,
             // then removes the arrow.
-            tipprefab.transform.DOMove(EndPos, 1.5f).SetLoops(2).OnComplete(() =>
+            tipInstance.transform.DOMove(EndPos, 1.5f).SetLoops(2).OnComplete(() =>
             {
-                Destroy(tipprefab);
+                Destroy(tipInstance);
             });
         }
         else
         {
             // Kill the running tween first so its OnComplete cannot destroy the arrow partway
             // through the new hint.
-            tipprefab.transform.DOKill();
-            tipprefab.transform.position = new Vector3(beginPos.x, beginPos.y, 0);
-            tipprefab.transform.localScale = Vector3.one;
-            tipprefab.transform.DOMove(EndPos, 1.5f).SetLoops(2).OnComplete(() =>
+            tipInstance.transform.DOKill();
+            tipInstance.transform.position = new Vector3(beginPos.x, beginPos.y, 0);
+            tipInstance.transform.localScale = Vector3.one;
+            tipInstance.transform.DOMove(EndPos, 1.5f).SetLoops(2).OnComplete(() =>
             {
-                Destroy(tipprefab);
+                Destroy(tipInstance);
             });
         }
     }
@@ -88,67 +88,67 @@ public class Tipmanager : MonoBehaviour
     /// </summary>
     public void ShowClickTip(Vector3 beginPos)
     {
-        if (go == null)
+        if (tipPrefab == null)
         {
-            go = Resources.Load<GameObject>(PrefabPath);
+            tipPrefab = Resources.Load<GameObject>(PrefabPath);
         }
-        if (tipprefab == null)
+        if (tipInstance == null)
         {
-            tipprefab = Instantiate(go);
+            tipInstance = Instantiate(tipPrefab);
 
-            tipprefab.transform.position = new Vector3(beginPos.x, beginPos.y, 0);
-            tipprefab.transform.localScale = Vector3.one;
+            tipInstance.transform.position = new Vector3(beginPos.x, beginPos.y, 0);
+            tipInstance.transform.localScale = Vector3.one;
 
             // Yoyo with 4 loops bobs up 0.5 units and back twice, 4 seconds total, before the
             // arrow is removed.
-            tipprefab.transform.DOMoveY(beginPos.y + 0.5f, 1f).SetLoops(4, LoopType.Yoyo).
+            tipInstance.transform.DOMoveY(beginPos.y + 0.5f, 1f).SetLoops(4, LoopType.Yoyo).
                 OnComplete(() =>
                 {
-                    Destroy(tipprefab);
+                    Destroy(tipInstance);
                 });
         }
         else
         {
-            tipprefab.transform.DOKill();
-            tipprefab.transform.position = new Vector3(beginPos.x, beginPos.y, 0);
-            tipprefab.transform.localScale = Vector3.one;
-            tipprefab.transform.DOMoveY(beginPos.y + 0.5f, 1f).SetLoops(4, LoopType.Yoyo).
+            tipInstance.transform.DOKill();
+            tipInstance.transform.position = new Vector3(beginPos.x, beginPos.y, 0);
+            tipInstance.transform.localScale = Vector3.one;
+            tipInstance.transform.DOMoveY(beginPos.y + 0.5f, 1f).SetLoops(4, LoopType.Yoyo).
                 OnComplete(() =>
                 {
-                    Destroy(tipprefab);
+                    Destroy(tipInstance);
                 });
         }
     }
 
     public void ShowClickTip(Vector3 beginPos,Vector3 offset)
     {
-        if (go == null)
+        if (tipPrefab == null)
         {
-            go = Resources.Load<GameObject>(PrefabPath);
+            tipPrefab = Resources.Load<GameObject>(PrefabPath);
         }
-        if (tipprefab == null)
+        if (tipInstance == null)
         {
-            tipprefab = Instantiate(go);
+            tipInstance = Instantiate(tipPrefab);
 
-            tipprefab.transform.position = new Vector3(beginPos.x+offset.x, beginPos.y+offset.y, 0);
-            tipprefab.transform.localScale = Vector3.one;
+            tipInstance.transform.position = new Vector3(beginPos.x+offset.x, beginPos.y+offset.y, 0);
+            tipInstance.transform.localScale = Vector3.one;
 
             // The arrow bobs 0.5 units above its offset start.
-            tipprefab.transform.DOMoveY(beginPos.y + offset.y + 0.5f, 1f).SetLoops(4, LoopType.Yoyo).
+            tipInstance.transform.DOMoveY(beginPos.y + offset.y + 0.5f, 1f).SetLoops(4, LoopType.Yoyo).
                 OnComplete(() =>
                 {
-                    Destroy(tipprefab);
+                    Destroy(tipInstance);
                 });
         }
         else
         {
-            tipprefab.transform.DOKill();
-            tipprefab.transform.position = new Vector3(beginPos.x + offset.x, beginPos.y + offset.y, 0);
-            tipprefab.transform.localScale = Vector3.one;
-            tipprefab.transform.DOMoveY(beginPos.y + offset.y + 0.5f, 1f).SetLoops(4, LoopType.Yoyo).
+            tipInstance.transform.DOKill();
+            tipInstance.transform.position = new Vector3(beginPos.x + offset.x, beginPos.y + offset.y, 0);
+            tipInstance.transform.localScale = Vector3.one;
+            tipInstance.transform.DOMoveY(beginPos.y + offset.y + 0.5f, 1f).SetLoops(4, LoopType.Yoyo).
                 OnComplete(() =>
                 {
-                    Destroy(tipprefab);
+                    Destroy(tipInstance);
                 });
         }
 
@@ -159,42 +159,42 @@ public class Tipmanager : MonoBehaviour
     /// </summary>
     public void ShowClickTipUI(Vector3 beginPos,Transform trans=null)
     {
-        if (go == null)
+        if (tipPrefab == null)
         {
-            go = Resources.Load<GameObject>(PrefabPath);
+            tipPrefab = Resources.Load<GameObject>(PrefabPath);
         }
-        if (tipprefab == null)
+        if (tipInstance == null)
         {
-            tipprefab = Instantiate(go);
+            tipInstance = Instantiate(tipPrefab);
             if (trans != null)
             {
                 // Parenting under a UI transform lets the arrow draw inside that canvas.
-                tipprefab.transform.SetParent(trans);
+                tipInstance.transform.SetParent(trans);
             }
             // Z of 10 and the 78 scale below size the arrow for placement among UI elements rather
             // than world sprites.
-            tipprefab.transform.position = new Vector3(beginPos.x, beginPos.y, 10);
-            tipprefab.transform.localScale = new Vector3(78, 78, 78);
-            tipprefab.transform.DOMoveY(beginPos.y + 0.5f, 1f).SetLoops(4, LoopType.Yoyo).
+            tipInstance.transform.position = new Vector3(beginPos.x, beginPos.y, 10);
+            tipInstance.transform.localScale = new Vector3(78, 78, 78);
+            tipInstance.transform.DOMoveY(beginPos.y + 0.5f, 1f).SetLoops(4, LoopType.Yoyo).
                 OnComplete(() =>
                 {
-                    Destroy(tipprefab);
+                    Destroy(tipInstance);
                 });
         }
         else
         {
-            tipprefab.transform.DOKill();
+            tipInstance.transform.DOKill();
             if (trans != null)
             {
                 // A reused arrow is reparented to the new transform and takes the UI scale again.
-                tipprefab.transform.SetParent(trans);
+                tipInstance.transform.SetParent(trans);
             }
-            tipprefab.transform.position = new Vector3(beginPos.x, beginPos.y, 10);
-            tipprefab.transform.localScale = new Vector3(78, 78, 78);
-            tipprefab.transform.DOMoveY(beginPos.y + 0.5f, 1f).SetLoops(4, LoopType.Yoyo).
+            tipInstance.transform.position = new Vector3(beginPos.x, beginPos.y, 10);
+            tipInstance.transform.localScale = new Vector3(78, 78, 78);
+            tipInstance.transform.DOMoveY(beginPos.y + 0.5f, 1f).SetLoops(4, LoopType.Yoyo).
                 OnComplete(() =>
                 {
-                    Destroy(tipprefab);
+                    Destroy(tipInstance);
                 });
         }
 
