@@ -140,7 +140,7 @@ public class UIManager : MonoBehaviour
     /// </summary>
     public void ShowParticle(Transform parent, Vector3 pos, string path)
     {
-        Transform trans = (Instantiate (Resources.Load<GameObject>(path))as GameObject).transform;
+        Transform trans = Instantiate (Resources.Load<GameObject>(path)).transform;
         trans.parent = parent;
         trans.localPosition = pos;
         Particle2DSystem ps = trans.GetComponent<Particle2DSystem>();
@@ -151,7 +151,7 @@ public class UIManager : MonoBehaviour
     }
     public void ShowParticle3D(Transform parent, Vector3 pos, string path)
     {
-        Transform trans = (Instantiate(Resources.Load<GameObject>(path)) as GameObject).transform;
+        Transform trans = Instantiate(Resources.Load<GameObject>(path)).transform;
         trans.parent = parent;
         trans.localPosition = pos;
         trans.localScale = Vector3.one;
@@ -245,46 +245,46 @@ public class UIManager : MonoBehaviour
         }
         else
         {
-            float bottomLeftBorder = 0f;
+            float leftBorder = 0f;
             float rightBorder = 0f;
             float topBorder = 0f;
-            float bottomRightBorder = 0f;
+            float bottomBorder = 0f;
             
                 Vector3 viewCoordinates = Camera.main.ViewportToWorldPoint(new Vector3(1f, 1f, Mathf.Abs(Camera.main.transform.position.z)));
                 // The left edge is the right edge mirrored about the camera's x; the bottom edge
                 // is found the same way in y.
-                bottomLeftBorder = Camera.main.transform.position.x - (viewCoordinates.x - Camera.main.transform.position.x);
+                leftBorder = Camera.main.transform.position.x - (viewCoordinates.x - Camera.main.transform.position.x);
                 rightBorder = viewCoordinates.x;
                 topBorder = viewCoordinates.y;
-                bottomRightBorder = Camera.main.transform.position.y - (viewCoordinates.y - Camera.main.transform.position.y);
+                bottomBorder = Camera.main.transform.position.y - (viewCoordinates.y - Camera.main.transform.position.y);
             
-            screenWidth = rightBorder - bottomLeftBorder;
-            screenHeight = topBorder - bottomRightBorder;
+            screenWidth = rightBorder - leftBorder;
+            screenHeight = topBorder - bottomBorder;
             return new Vector2(screenWidth, screenHeight);
         }
     }
 
     public Transform ShowLevelUp(Transform parentT , Vector3 pos)
     {
-        Transform levelindex = Instantiate<Transform>(Resources.Load<Transform>("LevelUp2/levelup"));
-        levelindex.parent = parentT;
-        levelindex.localScale = Vector3.one;
+        Transform levelUp = Instantiate<Transform>(Resources.Load<Transform>("LevelUp2/levelup"));
+        levelUp.parent = parentT;
+        levelUp.localScale = Vector3.one;
         // pos is a world position, not a local one.
-        levelindex.position = pos;
-        levelindex.Find("LevelUp2").GetComponent<LevelUp2>().ShowLevelUp();
-        return levelindex;
+        levelUp.position = pos;
+        levelUp.Find("LevelUp2").GetComponent<LevelUp2>().ShowLevelUp();
+        return levelUp;
     }
 
     //在canvas下生成
     public Transform ShowLevelUpInCanvas(Transform parentT)
     {
-        Transform levelindex = Instantiate<Transform>(Resources.Load<Transform>("LevelUp2/levelup"));
-        levelindex.parent = parentT;
-        levelindex.localScale = Vector3.one;
-        levelindex.GetComponent<RectTransform>().offsetMax = Vector2.zero;
-        levelindex.GetComponent<RectTransform>().offsetMin = Vector2.zero;
-        levelindex.Find("LevelUp2").GetComponent<LevelUp2>().ShowLevelUp();
-        return levelindex;
+        Transform levelUp = Instantiate<Transform>(Resources.Load<Transform>("LevelUp2/levelup"));
+        levelUp.parent = parentT;
+        levelUp.localScale = Vector3.one;
+        levelUp.GetComponent<RectTransform>().offsetMax = Vector2.zero;
+        levelUp.GetComponent<RectTransform>().offsetMin = Vector2.zero;
+        levelUp.Find("LevelUp2").GetComponent<LevelUp2>().ShowLevelUp();
+        return levelUp;
     }
 
 
@@ -381,28 +381,28 @@ public class UIManager : MonoBehaviour
         if (canvas != null)
         {
             if (lockPrefab == null) lockPrefab = Resources.Load<GameObject>("UIPrefab/UI_lock");
-            GameObject shop = Instantiate(lockPrefab);
-            shop.name = "Lock";
-            shop.SetActive(true);
-            shop.transform.SetParent(canvas);
-            shop.transform.localScale = Vector3.one;
-            shop.GetComponent<RectTransform>().anchoredPosition3D = Vector3.zero;
-            shop.GetComponent<RectTransform>().offsetMax = Vector2.zero;
-            shop.GetComponent<RectTransform>().offsetMin = Vector2.zero;
+            GameObject lockPage = Instantiate(lockPrefab);
+            lockPage.name = "Lock";
+            lockPage.SetActive(true);
+            lockPage.transform.SetParent(canvas);
+            lockPage.transform.localScale = Vector3.one;
+            lockPage.GetComponent<RectTransform>().anchoredPosition3D = Vector3.zero;
+            lockPage.GetComponent<RectTransform>().offsetMax = Vector2.zero;
+            lockPage.GetComponent<RectTransform>().offsetMin = Vector2.zero;
         }
     }
 
     public void RandomGenerateDrgon(Transform parent,string Path)
     {
         GameObject drgonPrefab;
-        // The int overload of Random.Range excludes its upper bound, so num is 1, 2 or 3, each
+        // The int overload of Random.Range excludes its upper bound, so kind is 1, 2 or 3, each
         // with equal chance.
-        int num = UnityEngine.Random.Range(1, 4);
-        if (num == 1)
+        int kind = UnityEngine.Random.Range(1, 4);
+        if (kind == 1)
         {
             drgonPrefab = Resources.Load<GameObject>("drgonPrefab/"+Path+"/boydrgon");
         }
-        else if (num == 2) {
+        else if (kind == 2) {
             drgonPrefab = Resources.Load<GameObject>("drgonPrefab/" + Path + "/girldrgon");
         }
         else
