@@ -417,10 +417,10 @@ public class UI_cleancar : MonoBehaviour
             Transform temp = Instantiate<GameObject>(bubblePrefab).transform;
             temp.SetParent(mainTrans.Find("car/bubble"));
             temp.position = Camera.main.ScreenToWorldPoint(Input.mousePosition);
-            Vector3 bubbleScale = temp.GetComponent<RectTransform>().anchoredPosition;
+            Vector3 bubblePos = temp.GetComponent<RectTransform>().anchoredPosition;
             // Keeps the screen position but sets local z to 0, so the bubble sits in the car's UI
             // plane.
-            temp.GetComponent<RectTransform>().anchoredPosition3D = new Vector3(bubbleScale.x, bubbleScale.y, 0);
+            temp.GetComponent<RectTransform>().anchoredPosition3D = new Vector3(bubblePos.x, bubblePos.y, 0);
             temp.localScale = Vector3.one*0.1f;
             temp.DOScale(Vector3.one, 0.3f);
             bubbleNum++;
@@ -456,10 +456,10 @@ public class UI_cleancar : MonoBehaviour
     void GenerateCar()
     {
         GameObject temp = Instantiate<GameObject>(Resources.Load<GameObject>("prefab/allcar/" + currentCar));
-        Vector2 carscale = temp.GetComponent<RectTransform>().anchoredPosition;
+        Vector2 carPos = temp.GetComponent<RectTransform>().anchoredPosition;
         temp.transform.SetParent(mainTrans);
         temp.transform.localScale = Vector3.one;
-        temp.GetComponent<RectTransform>().anchoredPosition3D = new Vector3(carscale.x, carscale.y, 0);
+        temp.GetComponent<RectTransform>().anchoredPosition3D = new Vector3(carPos.x, carPos.y, 0);
         temp.name = "car";
     }
 
