@@ -17,10 +17,10 @@ public class UI_startAnimation : MonoBehaviour
         GameSettingCon.instance.RefreshText();
         GameSettingCon.instance.gameObject.SetActive(false);
         IapManager.instance.CheckIAP();
-        StartCoroutine(PlayAnimationVoice());
+        StartCoroutine(LoadMainAfterSplash());
     }
 
-    System.Collections.IEnumerator PlayAnimationVoice() {
+    System.Collections.IEnumerator LoadMainAfterSplash() {
         // The splash stays two seconds before the main scene loads.
         yield return new WaitForSeconds(2);
 
