@@ -51,7 +51,7 @@ public class UI_relaxpage : MonoBehaviour
     {
         // Fractional seconds are dropped; e.g. 125.7 gives min 2, sec 5.
         int min = (int)timef / 60;
-        int sec = ((int)timef % 60);
+        int sec = (int)timef % 60;
     
         // Seconds get a leading zero, so 125.7 shows "2:05" and 600 shows "10:00".
         if(sec < 10)
